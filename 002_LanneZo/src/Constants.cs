@@ -1,6 +1,3 @@
-// framework
-using Framework.Text;
-
 /// <summary>
 /// Shared lookup tables as static fields; they stay null until something fills them, so readers
 /// must not assume they exist.

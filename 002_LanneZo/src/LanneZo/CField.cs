@@ -1,6 +1,3 @@
-// framework
-using Schema;
-
 namespace LanneZo
 {
 	/// <summary>

@@ -706,10 +706,10 @@ namespace LanneZo
 				if(o is WhereItem)
 				{
 					WhereItem wi = (WhereItem)o;
-					if(wi.Mode != WhereItem.EMode.TableColumnName) continue;
+					if(wi.Mode != WhereItem.EMode.auto) continue;
 					if(wi.Function != WhereItem.EFunction.equals) continue;
-					if(wi.lhs.Mode != WhereItem.OneItem.EMode.TableColumnName) continue;
-					if(wi.rhs.Mode != WhereItem.OneItem.EMode.TableColumnName) continue;
+					if(wi.lhs.Mode != WhereItemItem.EMode.field) continue;
+					if(wi.rhs.Mode != WhereItemItem.EMode.field) continue;
 					if(string.Compare(sTable, wi.lhs.Table, true) == 0)
 						return true;
 					if(string.Compare(sTable, wi.rhs.Table, true) == 0)

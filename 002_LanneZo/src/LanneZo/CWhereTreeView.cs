@@ -6,8 +6,6 @@ using System.Windows.Forms;
 // framework
 using Tree;
 
-// norvavan
-using Sql;
 using LanneZo.Report;
 using LanneZo.Where;
 

@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Printing;
-using LanneZo.Expressions;
+using LanneZo.Report;
 
 namespace LanneZo.Algorithms
 {

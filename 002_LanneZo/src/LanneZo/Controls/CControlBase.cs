@@ -53,6 +53,60 @@ namespace LanneZo.Controls
 		/// </summary>
 		protected string        m_sFormatAlgorithm;
 
+		protected CControlBase(CSection s) {
+			m_section = s;
+			m_ptLocation = new Point(0, 0);
+			m_size = new Size(100, 20);
+			m_bPrintBackground = false;
+			m_backColour = Color.White;
+			m_foreColour = Color.Black;
+			m_eFormatLanguage = eLanguage.eCSharp;
+			m_sFormatAlgorithm = "";
+		}
+
+		/// <summary>
+		/// Copy constructor; the copy belongs to section s.
+		/// </summary>
+		protected CControlBase(CControlBase o, CSection s) {
+			m_section = s;
+			m_ptLocation = o.m_ptLocation;
+			m_size = o.m_size;
+			m_bPrintBackground = o.m_bPrintBackground;
+			m_backColour = o.m_backColour;
+			m_foreColour = o.m_foreColour;
+			m_eFormatLanguage = o.m_eFormatLanguage;
+			m_sFormatAlgorithm = o.m_sFormatAlgorithm;
+		}
+
+		/// <summary>
+		/// Reads whichever keys the stream holds, so that older versions keep the defaults for
+		/// the keys they lack.
+		/// </summary>
+		protected CControlBase(SerializationInfo info, StreamingContext context)
+			: this((CSection) null)
+		{
+			try
+			{
+				foreach (SerializationEntry entry in info) {
+					switch (entry.Name) {
+						case "CControlBaseVersion":	m_iControlBaseVersion = info.GetInt32(entry.Name); break;
+						case "Section":				m_section = (CSection) info.GetValue(entry.Name, typeof(CSection)); break;
+						case "Location":			m_ptLocation = (Point) info.GetValue(entry.Name, typeof(Point)); break;
+						case "Size":				m_size = (Size) info.GetValue(entry.Name, typeof(Size)); break;
+						case "bPrintBackground":	m_bPrintBackground = info.GetBoolean(entry.Name); break;
+						case "BackColour":			m_backColour = (Color) info.GetValue(entry.Name, typeof(Color)); break;
+						case "ForeColour":			m_foreColour = (Color) info.GetValue(entry.Name, typeof(Color)); break;
+						case "eFormatLanguage":		m_eFormatLanguage = (eLanguage) info.GetValue(entry.Name, typeof(eLanguage)); break;
+						case "sFormatAlgorithm":	m_sFormatAlgorithm = info.GetString(entry.Name); break;
+					}
+				}
+			}
+			catch(Exception e)
+			{
+				MessageBox.Show(e.ToString());
+			}
+		}
+
 		public CSection section {
 			get { return m_section; }
 			set { m_section = value; }

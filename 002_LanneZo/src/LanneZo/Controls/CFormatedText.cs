@@ -59,6 +59,10 @@ namespace LanneZo.Controls
 			set { _font=value; }
 		}
 
+		protected CFormatedText(LanneZo.Report.CSection s)
+			: base(s)
+		{}
+
 		/// <summary>
 		/// Copy constructor. The font is cloned so that editing the copy leaves the source
 		/// unchanged.

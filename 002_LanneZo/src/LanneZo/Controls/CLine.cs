@@ -51,6 +51,48 @@ namespace LanneZo.Controls
 			set { m_dashStyle = value; }
 		}
 
+		/// <summary>
+		/// A new line is a solid horizontal line, one pixel wide.
+		/// </summary>
+		public CLine(LanneZo.Report.CSection s)
+			: base(s)
+		{
+			m_iWidth=1;
+			m_ptStart=new Point(0, 0);
+			m_ptEnd=new Point(100, 0);
+			m_dashStyle=DashStyle.Solid;
+			SetLocationSize();
+		}
+
+		public CLine(CLine o, LanneZo.Report.CSection s)
+			: base(o, s)
+		{
+			m_iWidth=o.m_iWidth;
+			m_ptStart=o.m_ptStart;
+			m_ptEnd=o.m_ptEnd;
+			m_dashStyle=o.m_dashStyle;
+		}
+
+		/// <summary>
+		/// Version 1 streams hold no dash style, so those lines stay solid.
+		/// </summary>
+		public CLine(SerializationInfo info, StreamingContext context)
+			: base(info, context)
+		{
+			try
+			{
+				int version=info.GetInt32("CLineVersion");
+				m_iWidth=info.GetInt32("Width");
+				m_ptStart=(Point) info.GetValue("Start", typeof(Point));
+				m_ptEnd=(Point) info.GetValue("End", typeof(Point));
+				m_dashStyle=version<2 ? DashStyle.Solid : (DashStyle) info.GetValue("DashStyle", typeof(DashStyle));
+			}
+			catch(Exception e)
+			{
+				MessageBox.Show(e.ToString());
+			}
+		}
+
 		public override bool ValueEquals(CControlBase o) {
 			if (!base.ValueEquals(o)) return false;
 			// Non-null is guaranteed because the base comparison has already checked that both

@@ -9,7 +9,6 @@ namespace LanneZo.Metadata
 	using System.Text;
 	using System.Data;
 	using System.Data.OleDb;
-	using LanneZo.Util;
 	using LanneZo.Metadata;
 
 	[Serializable]

@@ -843,9 +843,9 @@ namespace LanneZo.Report
 					if (o is WhereItem)
 					{
 						WhereItem item = (WhereItem)o;
-						if (item.lhs.Mode == WhereOperand.Types.Field)
+						if (item.lhs.Mode == WhereItemItem.EMode.field)
 							sql.AddTable(item.lhs.Table);
-						if (item.rhs.Mode == WhereOperand.Types.Field)
+						if (item.rhs.Mode == WhereItemItem.EMode.field)
 							sql.AddTable(item.rhs.Table);
 					}
 				}
@@ -870,7 +870,7 @@ namespace LanneZo.Report
 				if (c is CAggregate)
 				{
 					CAggregate aggregate = c as CAggregate;
-					if (aggregate.eAggregate != CAggregate.Aggregates.NONE)
+					if (aggregate.eAggregate != eAggregate.eCountRecords)
 						if (m_metadata.GetTable(aggregate.sTable) != null)
 							sql.AddSelect(aggregate.sTable, aggregate.sField, aggregate.sAlias);
 				}
@@ -968,7 +968,7 @@ namespace LanneZo.Report
 				if (c is CAggregate)
 				{
 					CAggregate aggregate = c as CAggregate;
-					if (aggregate.eAggregate != CAggregate.Aggregates.NONE)
+					if (aggregate.eAggregate != eAggregate.eCountRecords)
 						if (	string.Compare(aggregate.sTable, Table, true) == 0 &&
 							string.Compare(aggregate.sField, Field, true) == 0)
 							return true;

@@ -10,7 +10,6 @@ using System.ComponentModel.Design;
 using System.Diagnostics;
 using System.Drawing.Printing;
 using System.Data;
-using LanneZo.Expressions;
 
 namespace LanneZo.Report 
 {
