@@ -181,7 +181,7 @@ namespace NorvavanReporter
 			//
 			// register settings
 			//
-			ReportControl.ViewState = CReportControl.EState.DesignView;
+			ReportControl.ViewState = CReportControl.EState.Design;
 			
 			// This must be set before the Settings.Get calls below read their values.
 			Settings.DefaultRegistrySettingsPath = Global.RegistrySettingsPath;
@@ -1062,7 +1062,7 @@ namespace NorvavanReporter
         {
 			// The version check runs before the main form exists. An Abort result ends the program
 			// without starting it.
-			bool CheckVersionOnStart = Settings.Get(Global.CheckVersionOnStartValueName, Global.DefaultCheckVersionOnStart);
+			bool CheckVersionOnStart = Settings.Get(Global.RegistrySettingsPath, null, Global.CheckVersionOnStartValueName, Global.DefaultCheckVersionOnStart);
 			if (CheckVersionOnStart)
 			{
 				DlgCheckVersion dlg = new DlgCheckVersion(false);
@@ -1217,7 +1217,7 @@ namespace NorvavanReporter
 		{
 			// Insert and zoom commands apply only to the design surface, so they are disabled in
 			// the SQL and preview views.
-			bool DesignView = e.ViewState == CReportControl.EState.DesignView;
+			bool DesignView = e.ViewState == CReportControl.EState.Design;
 			
 			#region Insert Menu
 			
@@ -1687,7 +1687,7 @@ namespace NorvavanReporter
 
 		private void OnViewDesign()
 		{
-			ReportControl.ViewState = CReportControl.EState.DesignView;
+			ReportControl.ViewState = CReportControl.EState.Design;
 			// Only one of the three view buttons is pushed at a time.
 			this.ToolBarButtonViewDesign.Pushed =  true;
 			this.ToolBarButtonViewSQL.Pushed = false;
@@ -1696,7 +1696,7 @@ namespace NorvavanReporter
 		
 		private void OnViewSQL()
 		{
-			ReportControl.ViewState = CReportControl.EState.SQLView;
+			ReportControl.ViewState = CReportControl.EState.Sql;
 			this.ToolBarButtonViewDesign.Pushed =   false;
 			this.ToolBarButtonViewSQL.Pushed = true;
 			this.ToolBarButtonViewPreview.Pushed = false;
@@ -1704,7 +1704,7 @@ namespace NorvavanReporter
 		
 		private void OnViewPreview()
 		{
-			ReportControl.ViewState = CReportControl.EState.PrintView;
+			ReportControl.ViewState = CReportControl.EState.Preview;
 			this.ToolBarButtonViewDesign.Pushed =   false;
 			this.ToolBarButtonViewSQL.Pushed = false;
 			this.ToolBarButtonViewPreview.Pushed = true;
@@ -1772,7 +1772,7 @@ namespace NorvavanReporter
 	    {
 			switch (ReportControl.ViewState)
 			{
-				case CReportControl.EState.DesignView:
+				case CReportControl.EState.Design:
 					
 					bool PreviousFitToPage = this.DesignViewZoomFitToPage;
 					
@@ -1825,7 +1825,7 @@ namespace NorvavanReporter
 	    {
 			switch (ReportControl.ViewState)
 			{
-				case CReportControl.EState.DesignView:
+				case CReportControl.EState.Design:
 					
 					// Toggling off reapplies the stored DesignViewZoomPercent. For example, 75
 					// stays 75 after a round trip through fit-to-page.
