@@ -599,6 +599,9 @@ namespace LanneZo
       get
       {
   		  System.Windows.Forms.IDataObject d = System.Windows.Forms.Clipboard.GetDataObject();
+  		  // Mono gives null for an empty clipboard (.NET an empty data object).
+  		  if( d == null )
+  		    return false;
 	  	  if( d.GetDataPresent( typeof( CLineControl ) ) )
           return true;
         if( d.GetDataPresent( typeof( CLabelControl ) ) )
