@@ -222,6 +222,28 @@ namespace Tests
 		}
 
 		/// <summary>
+		/// Each section fills its own colour below its bar, and a control paints over it at its
+		/// place in the section.
+		/// </summary>
+		[Fact]
+		public void PaintDrawsSectionsAndTheirControls()
+		{
+			m_report.sectionDetail.backColour = Color.Yellow;
+			m_report.sectionDetail.grid.bShowGrid = false;
+			CLabel l = AddLabel(m_report.sectionDetail, "A", 16);
+			l.bPrintBackground = true;
+			l.backColour = Color.Blue;
+			Point p = Section(2).Location;
+			using (Bitmap b = new Bitmap(Design.Width, Design.Height))
+			{
+				Design.DrawToBitmap(b, new Rectangle(Point.Empty, b.Size));
+				Assert.Equal(Color.Yellow.ToArgb(), b.GetPixel(p.X + 150, p.Y + 5).ToArgb());
+				Assert.Equal(Color.Blue.ToArgb(), b.GetPixel(p.X + 50, p.Y + 16 + 5).ToArgb());
+				Assert.NotEqual(Color.Yellow.ToArgb(), b.GetPixel(p.X + 150, p.Y - 5).ToArgb());
+			}
+		}
+
+		/// <summary>
 		/// The next section moves down by the height gained.
 		/// </summary>
 		[Fact]
