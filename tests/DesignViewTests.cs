@@ -244,6 +244,28 @@ namespace Tests
 		}
 
 		/// <summary>
+		/// A double click on a control opens its dialog, elsewhere in the section the section's.
+		/// </summary>
+		[Fact]
+		public void DoubleClickOpensTheControlsOrTheSectionsProperties()
+		{
+			CLine l = new CLine(m_report.sectionDetail);
+			l.MoveTo(0, 8);
+			m_report.sectionDetail.Controls.Add(l);
+			m_rc.RefreshView();
+			Cursor.Position = Design.PointToScreen(new Point(Section(2).Location.X + 50, Section(2).Location.Y + 8));
+			Mouse("OnMouseDown", 2, 50, 8);
+			Answer<CDlgLine>(d => Field<NumericUpDown>(d, "udLineWidth").Value = 4);
+			typeof(Control).GetMethod("OnDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Design, new object[] { EventArgs.Empty });
+			Assert.Equal(4, l.iWidth);
+
+			Mouse("OnMouseDown", 2, 300, 100);
+			Answer<CDlgSection>(d => Field<NumericUpDown>(d, "udHeight").Value = 150);
+			typeof(Control).GetMethod("OnDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Design, new object[] { EventArgs.Empty });
+			Assert.Equal(150, m_report.sectionDetail.iHeight);
+		}
+
+		/// <summary>
 		/// The next section moves down by the height gained.
 		/// </summary>
 		[Fact]
