@@ -1,0 +1,145 @@
+using System;
+using System.Windows.Forms;
+using LanneZo;
+using LanneZo.Controls;
+using LanneZo.Metadata;
+using LanneZo.Report;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// The report and algorithm dialogs driven as the user does: each modal dialog is answered
+	/// from a timer of the message loop that ShowDialog runs.
+	/// </summary>
+	public class DialogTests
+	{
+		static Exception s_error;
+
+		/// <summary>
+		/// Runs act on the next visible dialog of type T. After ten seconds without one, or when
+		/// act throws, every open dialog is cancelled and the test fails.
+		/// </summary>
+		static void Answer<T>(Action<T> act) where T : Form
+		{
+			Timer timer = new Timer();
+			timer.Interval = 50;
+			int iTicks = 0;
+			timer.Tick += delegate
+			{
+				foreach (Form f in Application.OpenForms)
+					if (f is T && f.Visible)
+					{
+						timer.Dispose();
+						try { act((T)f); }
+						catch (Exception e) { Fail(e); }
+						return;
+					}
+				if (++iTicks == 200)
+				{
+					timer.Dispose();
+					Fail(new TimeoutException(typeof(T).Name + " did not show"));
+				}
+			};
+			timer.Start();
+		}
+
+		static void Fail(Exception e)
+		{
+			if (s_error == null)
+				s_error = e;
+			foreach (Form f in Application.OpenForms)
+				f.DialogResult = DialogResult.Cancel;
+		}
+
+		static DialogResult Show(Form f)
+		{
+			s_error = null;
+			DialogResult result = f.ShowDialog();
+			if (s_error != null)
+				throw new Exception("Dialog failed", s_error);
+			return result;
+		}
+
+		static T Ctl<T>(Form f, string sName) where T : Control
+		{
+			return (T)f.Controls.Find(sName, true)[0];
+		}
+
+		static void Click(Form f, string sName)
+		{
+			Ctl<Button>(f, sName).PerformClick();
+		}
+
+		/// <summary>
+		/// Customers (Id, City) and Orders (CustomerId, Total), joined by a foreign key.
+		/// </summary>
+		static CReport Report()
+		{
+			Licence.Grant();
+			CMetadata m = new CMetadata();
+			m.AddTable(new TableInfo { Name = "Customers" });
+			m.AddTable(new TableInfo { Name = "Orders" });
+			m.AddColumn(new ColumnInfo { TableName = "Customers", ColumnName = "Id", DataType = 3 });
+			m.AddColumn(new ColumnInfo { TableName = "Customers", ColumnName = "City", DataType = 130 });
+			m.AddColumn(new ColumnInfo { TableName = "Orders", ColumnName = "CustomerId", DataType = 3 });
+			m.AddColumn(new ColumnInfo { TableName = "Orders", ColumnName = "Total", DataType = 5 });
+			m.AddForeignKey(new ForeignKeyInfo { PKTableName = "Customers", PKColumnName = "Id", FKTableName = "Orders", FKColumnName = "CustomerId" });
+			return new CReport("", m);
+		}
+
+		[Fact]
+		public void ReportPropertiesAddExtraTableAndFieldToSql()
+		{
+			CReport report = Report();
+			Answer<CDlgReport>(d =>
+			{
+				Ctl<TabControl>(d, "tabControl").SelectedIndex = 2;
+				Answer<CDlgExtraTable>(t =>
+				{
+					Ctl<ComboBox>(t, "cbTable").SelectedItem = "Customers";
+					Click(t, "btnOK");
+				});
+				Click(d, "btnNewTable");
+				Ctl<TabControl>(d, "tabControl").SelectedIndex = 3;
+				Answer<CDlgExtraField>(f =>
+				{
+					Ctl<ComboBox>(f, "cbTable").SelectedItem = "Orders";
+					Ctl<ComboBox>(f, "cbField").SelectedItem = "Total";
+					Click(f, "btnOK");
+				});
+				Click(d, "buttonFieldsNew");
+				Click(d, "buttonOK");
+			});
+			Assert.Equal(DialogResult.OK, Show(new CDlgReport(report)));
+
+			Assert.Equal("SELECT Orders.Total AS OrdersTotal FROM Customers INNER JOIN Orders ON Customers.Id=Orders.CustomerId", report.sql);
+		}
+
+		[Fact]
+		public void WhereItemEditedAsTextGoesIntoSql()
+		{
+			CReport report = Report();
+			report.ExtraFields.Add(new CExtraField("Customers", "City"));
+			Answer<CDlgReport>(d =>
+			{
+				Ctl<TabControl>(d, "tabControl").SelectedIndex = 4;
+				Answer<CDlgWhere>(w =>
+				{
+					Answer<CDlgEditText>(t =>
+					{
+						Ctl<TextBox>(t, "textText").Text = "Customers.City LIKE 'P%'";
+						Click(t, "btnOK");
+					});
+					Click(w, "buttonText");
+					Click(w, "btnOK");
+				});
+				Click(d, "btnWhereNew");
+				Click(d, "buttonOK");
+			});
+			Assert.Equal(DialogResult.OK, Show(new CDlgReport(report)));
+
+			Assert.EndsWith("FROM Customers WHERE Customers.City LIKE 'P%'", report.sql);
+		}
+	}
+}
