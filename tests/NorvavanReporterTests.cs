@@ -180,7 +180,7 @@ namespace Tests
 			Call(f, "MenuItemOptionsCheckVersion_Click");
 			Assert.False(Get<MenuItem>(f, "MenuItemOptionsCheckVersion").Checked);
 			f.Dispose();
-			Assert.False(NewForm().Controls.Count == 0 || Get<MenuItem>(NewForm(), "MenuItemOptionsCheckVersion").Checked);
+			Assert.False(Get<MenuItem>(NewForm(), "MenuItemOptionsCheckVersion").Checked);
 		}
 
 		[Fact]
@@ -229,10 +229,11 @@ namespace Tests
 
 		/// <summary>
 		/// A FormMain after its start-up work (started with no argument), behind the licence check
-		/// that its constructor has set.
+		/// that its constructor has set; as in a new process, there is no report before.
 		/// </summary>
 		static FormMain NewForm()
 		{
+			Global.Report = null;
 			FormMain f = new FormMain();
 			Licence.Grant();
 			Call(f, "Timer_Tick");
