@@ -1,5 +1,7 @@
 using System;
+using System.CodeDom.Compiler;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -73,6 +75,51 @@ namespace Tests
 			Assert.Equal("Data Source=" + Path.Combine(Dir, "start.db"), StartConnection);
 			Assert.Equal("NorvavanReporter v" + Global.Version, StartTitle);
 			Assert.DoesNotContain("DlgCheckVersion", Seen);
+		}
+
+		/// <summary>
+		/// Main reads the report file from the process's command line, so the program runs in a
+		/// process of its own, started through a small launcher that keeps the licence granted and
+		/// prints the report's connection and the window title once the start-up work is done.
+		/// </summary>
+		const string Launcher = @"
+using System; using System.Reflection; using System.Threading; using System.Windows.Forms;
+class Launcher
+{
+	static void Main()
+	{
+		new Thread(delegate() { for (;;) { typeof(LanneZo.CLicense).GetField(""s_bRun"", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true); Thread.Sleep(1); } }) { IsBackground = true }.Start();
+		Application.Idle += delegate
+		{
+			foreach (Form f in Application.OpenForms) if (f is NorvavanReporter.FormMain && NorvavanReporter.Global.Report != null) { Console.WriteLine(NorvavanReporter.Global.Report.sConnection + ""|"" + f.Text); f.Close(); break; }
+		};
+		typeof(NorvavanReporter.FormMain).GetMethod(""Main"", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+	}
+}";
+
+		[Fact]
+		public void StartWithOneArgumentOpensThatReport()
+		{
+			Start();
+			Reset("Data Source=a.db");
+			Registry.CurrentUser.CreateSubKey(Key + "\\Settings").SetValue("CheckVersionOnStart", 0);
+			FormMain f = NewForm();
+			string File1 = Path.Combine(Dir, "one.NorvavanReport"), Exe = Path.Combine(Dir, "Launcher.exe");
+			Global.Report.sConnection = "Data Source=one.db";
+			Global.Report.SaveToFile(File1);
+			f.Dispose();
+
+			CompilerParameters cp = new CompilerParameters(new string[] { "System.dll", "System.Windows.Forms.dll", typeof(FormMain).Assembly.Location, typeof(LanneZo.CLicense).Assembly.Location }, Exe);
+			cp.GenerateExecutable = true;
+			Assert.Empty(new Microsoft.CSharp.CSharpCodeProvider().CompileAssemblyFromSource(cp, Launcher).Errors);
+			ProcessStartInfo si = new ProcessStartInfo("mono", "\"" + Exe + "\" \"" + File1 + "\"");
+			si.UseShellExecute = false;
+			si.RedirectStandardOutput = true;
+			si.EnvironmentVariables["MONO_PATH"] = AppDomain.CurrentDomain.BaseDirectory;
+			Process p = Process.Start(si);
+			string Output = p.StandardOutput.ReadToEnd();
+			p.WaitForExit();
+			Assert.Equal("Data Source=one.db|one - NorvavanReporter v0.0.1", Output.Trim());
 		}
 
 		[Fact]
