@@ -50,8 +50,7 @@ namespace Tests
 			{
 				foreach (Form f in Application.OpenForms)
 				{
-
-					if (f is DlgCheckVersion) Seen.Add("DlgCheckVersion");
+					if (f is DlgCheckVersion) { Seen.Add("DlgCheckVersion"); f.DialogResult = DialogResult.OK; }
 					if (!(f is FormMain) || Global.Report == null || StartConnection != null) continue;
 					StartConnection = Global.Report.sConnection;
 					StartTitle = f.Text;
@@ -173,6 +172,23 @@ class Launcher
 			f.Close();
 			Assert.True(f.IsDisposed);
 			Assert.Equal(new[] { "Report has changed", "Report has changed" }, Seen.GetRange(Seen.Count - 2, 2));
+		}
+
+		[Fact]
+		public void ConnectionInterrogateAndGuessRelationships()
+		{
+			Start();
+			Reset("Data Source=a.db");
+			FormMain f = NewForm();
+			// Without primary keys, Guess Relationships refuses.
+			Answer(Press(DialogResult.OK));
+			Call(f, "MenuItemDatabaseGuess_Click");
+			Assert.Equal("Guess Relationships", Seen[Seen.Count - 1]);
+
+			Answer(delegate(Form d) { d.Controls["TextBoxConnection"].Text = "Data Source=b.db"; ((CheckBox)d.Controls["CheckBoxInterrogate"]).Checked = false; ((Button)d.Controls["ButtonOK"]).PerformClick(); });
+			Call(f, "MenuItemDatabaseConnetion_Click");
+			Assert.Equal("Data Source=b.db", Global.Report.sConnection);
+			f.Dispose();
 		}
 
 		[Fact]
