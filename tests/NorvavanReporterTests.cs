@@ -50,7 +50,7 @@ namespace Tests
 			{
 				foreach (Form f in Application.OpenForms)
 				{
-					if (f is DlgCheckVersion) { Seen.Add("DlgCheckVersion"); f.DialogResult = DialogResult.OK; }
+					if (f is DlgCheckVersion) { Seen.Add("DlgCheckVersion"); f.DialogResult = DialogResult.OK; break; }
 					if (!(f is FormMain) || Global.Report == null || StartConnection != null) continue;
 					StartConnection = Global.Report.sConnection;
 					StartTitle = f.Text;
