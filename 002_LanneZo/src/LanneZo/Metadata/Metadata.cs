@@ -330,9 +330,9 @@ namespace LanneZo.Metadata
 		}
 
 		/// <summary>
-		/// Multiset comparison of table and column names, ignoring case. Each entry of the second
-		/// list can be matched at most once. Example: {A.Id, A.Code} equals {a.code, a.id}, but
-		/// {A.Id, A.Id} does not equal {A.Id, A.Code}.
+		/// Multiset comparison of column names, ignoring case, for the keys of two tables. Each entry
+		/// of the second list can be matched at most once. Example: {A.Id, A.Code} equals
+		/// {B.code, B.id}, but {A.Id, A.Id} does not equal {B.Id, B.Code}.
 		/// </summary>
 		private static bool PrimaryKeysAreEqual(PrimaryKeyInfoCollection primaryKeys1, PrimaryKeyInfoCollection primaryKeys2)
 		{
@@ -353,9 +353,6 @@ namespace LanneZo.Metadata
 					if(flags[j])
 						continue;
 
-					if(string.Compare(primaryKey1.TableName, primaryKeys2[j].TableName, true) != 0)
-						continue;
-					
 					if(string.Compare(primaryKey1.ColumnName, primaryKeys2[j].ColumnName, true) != 0)
 						continue;
 
