@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows.Forms;
 using LanneZo;
 using LanneZo.Controls;
@@ -55,7 +56,13 @@ namespace Tests
 		static DialogResult Show(Form f)
 		{
 			s_error = null;
+			// A dialog nobody answers (say, a message box) is closed after a minute.
+			Timer watchdog = new Timer();
+			watchdog.Interval = 60000;
+			watchdog.Tick += delegate { watchdog.Dispose(); Fail(new TimeoutException("dialogs left open")); };
+			watchdog.Start();
 			DialogResult result = f.ShowDialog();
+			watchdog.Dispose();
 			if (s_error != null)
 				throw new Exception("Dialog failed", s_error);
 			return result;
@@ -140,6 +147,90 @@ namespace Tests
 			Assert.Equal(DialogResult.OK, Show(new CDlgReport(report)));
 
 			Assert.EndsWith("FROM Customers WHERE Customers.City LIKE 'P%'", report.sql);
+		}
+
+		/// <summary>
+		/// The default C# algorithms with one more data algorithm whose body is sBody.
+		/// </summary>
+		static string Code(CAlgorithms a, string sBody)
+		{
+			return a.sCode.Replace("\t\tpublic DateTime dtNow",
+				"\t\tpublic String Reversed( Hashtable htData, ReportProperties props )\r\n\t\t{\r\n\t\t\t" + sBody + "\r\n\t\t}\r\n\r\n\t\tpublic DateTime dtNow");
+		}
+
+		[Fact]
+		public void ReferenceAddedLetsAlgorithmsUsingItCompile()
+		{
+			CReport report = Report();
+			CAlgorithms a = report.CSharpAlgorithms;
+			a.sCode = Code(a, "return Microsoft.VisualBasic.Strings.StrReverse( \"abc\" );");
+			Assert.NotNull(a.CompileCore());
+
+			Answer<CDlgAlgorithmsEdit>(e =>
+			{
+				Answer<CDlgAlgorithmReferences>(r =>
+				{
+					Ctl<TextBox>(r, "textReference").Text = "Microsoft.VisualBasic.dll";
+					Click(r, "buttonAdd");
+					Click(r, "buttonOK");
+				});
+				Click(e, "buttonReferences");
+				Click(e, "buttonOK");
+			});
+			Assert.Equal(DialogResult.OK, Show(new CDlgAlgorithmsEdit(report, a)));
+
+			Assert.Contains("Microsoft.VisualBasic.dll", a.scReferencedAssemblies.Cast<string>());
+			Assert.Null(a.CompileCore());
+			Assert.Contains("Reversed", a.DataAlgorithms.Cast<string>());
+		}
+
+		[Fact]
+		public void InsertedDataAlgorithmIsWrittenAndCompiles()
+		{
+			CReport report = Report();
+			CAlgorithms a = report.CSharpAlgorithms;
+			Answer<CDlgAlgorithmsEdit>(e =>
+			{
+				// The user clicks into the class before inserting.
+				TextBox code = Ctl<TextBox>(e, "textCode");
+				code.SelectionStart = code.Text.IndexOf("\t\tpublic DateTime dtNow");
+				Answer<CDlgAlgorithmsInsertAlgorithm>(i => Click(i, "buttonOK"));
+				Answer<CDlgAlgorithmsInsertAlgorithmData>(d =>
+				{
+					Ctl<TextBox>(d, "textAlgorithmName").Text = "Discount";
+					Ctl<ComboBox>(d, "comboReturnType").SelectedItem = "Double";
+					Click(d, "buttonOK");
+				});
+				Click(e, "buttonInsertAlgorithm");
+				Click(e, "buttonOK");
+			});
+			Assert.Equal(DialogResult.OK, Show(new CDlgAlgorithmsEdit(report, a)));
+
+			Assert.Contains("public Double Discount( Hashtable htData, ReportProperties props )", a.sCode);
+			Assert.Null(a.CompileCore());
+			Assert.Contains("Discount", a.DataAlgorithms.Cast<string>());
+		}
+
+		[Fact]
+		public void FormatChosenIsTheOneDataIsFormattedWith()
+		{
+			CReport report = Report();
+			CData data = new CData(report.sectionDetail);
+			data.sTable = "Orders";
+			data.sField = "Total";
+			Answer<CDlgData>(d =>
+			{
+				Answer<CDlgFormat>(f =>
+				{
+					Ctl<ComboBox>(f, "comboFormat").Text = "N2";
+					Click(f, "btnOK");
+				});
+				Click(d, "buttonFormat");
+				Click(d, "btnOK");
+			});
+			Assert.Equal(DialogResult.OK, Show(new CDlgData(report, data)));
+
+			Assert.Equal(1234.5678.ToString("N2"), data.Format(1234.5678));
 		}
 	}
 }
