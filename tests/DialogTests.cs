@@ -18,10 +18,11 @@ namespace Tests
 		static Exception s_error;
 
 		/// <summary>
-		/// Runs act on the next visible dialog of type T. After ten seconds without one, or when
-		/// act throws, every open dialog is cancelled and the test fails.
+		/// Runs act on the next visible dialog of type T (named sType, if given). After ten
+		/// seconds without one, or when act throws, every open dialog is cancelled and the test
+		/// fails.
 		/// </summary>
-		static void Answer<T>(Action<T> act) where T : Form
+		static void Answer<T>(Action<T> act, string sType = null) where T : Form
 		{
 			Timer timer = new Timer();
 			timer.Interval = 50;
@@ -29,7 +30,7 @@ namespace Tests
 			timer.Tick += delegate
 			{
 				foreach (Form f in Application.OpenForms)
-					if (f is T && f.Visible)
+					if (f is T && f.Visible && (sType == null || f.GetType().Name == sType))
 					{
 						timer.Dispose();
 						try { act((T)f); }
@@ -66,6 +67,12 @@ namespace Tests
 			if (s_error != null)
 				throw new Exception("Dialog failed", s_error);
 			return result;
+		}
+
+		static void AnswerMessageBox(DialogResult result)
+		{
+			// Mono's message box closes only from its buttons, which are named by their result.
+			Answer<Form>(f => { foreach (Control c in f.Controls) if (c.Text == result.ToString()) ((Button)c).PerformClick(); }, "MessageBoxForm");
 		}
 
 		static T Ctl<T>(Form f, string sName) where T : Control
@@ -231,6 +238,42 @@ namespace Tests
 			Assert.Equal(DialogResult.OK, Show(new CDlgData(report, data)));
 
 			Assert.Equal(1234.5678.ToString("N2"), data.Format(1234.5678));
+		}
+
+		[Fact]
+		public void InsertedAggregateVariableNeedsAnIdentifierAndOffersItsField()
+		{
+			CReport report = Report();
+			CAlgorithms a = report.CSharpAlgorithms;
+			string sCode = null;
+			Answer<CDlgAlgorithmsEdit>(e =>
+			{
+				TextBox code = Ctl<TextBox>(e, "textCode");
+				code.SelectionStart = code.Text.IndexOf("\t\t\treturn DateTime.Now;");
+				Answer<CDlgAlgorithmsInsertVariable>(v =>
+				{
+					Ctl<ComboBox>(v, "cbTable").SelectedItem = "Orders";
+					Ctl<ComboBox>(v, "cbField").SelectedItem = "Total";
+					Ctl<RadioButton>(v, "radioAggregate").Checked = true;
+					Ctl<ComboBox>(v, "comboAggregate").SelectedItem = "Sum";
+					// A name with a space is refused and the dialog stays open.
+					Ctl<TextBox>(v, "textVariableName").Text = "Order Total";
+					AnswerMessageBox(DialogResult.OK);
+					Click(v, "buttonOK");
+					Assert.True(v.Visible);
+					Ctl<TextBox>(v, "textVariableName").Text = "Total";
+					// Orders.Total is in no control, so the editor offers it as an extra field.
+					AnswerMessageBox(DialogResult.Yes);
+					Click(v, "buttonOK");
+				});
+				Click(e, "buttonInsertVariable");
+				sCode = code.Text;
+				Click(e, "buttonCancel");
+			});
+			Assert.Equal(DialogResult.Cancel, Show(new CDlgAlgorithmsEdit(report, a)));
+
+			Assert.Contains("\t\t\tDouble SumOfTotal_Level0 = (Double)oaSumOfTotal[0];", sCode);
+			Assert.Equal("Orders.Total", report.ExtraFields[0].DisplayText);
 		}
 	}
 }
