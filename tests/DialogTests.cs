@@ -50,7 +50,7 @@ namespace Tests
 		{
 			if (s_error == null)
 				s_error = e;
-			foreach (Form f in Application.OpenForms)
+			foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
 				f.DialogResult = DialogResult.Cancel;
 		}
 
