@@ -1,6 +1,6 @@
 using Xunit;
 
-// Mono's Windows Forms keeps one list of open forms and timers for every thread, so tests that
-// answer modal dialogs from a timer must not run beside each other: the test classes run one at a
-// time.
+// Tests that answer modal dialogs from a timer look them up in Application.OpenForms, which is
+// shared by all threads; side by side they would answer each other's dialogs (seen under Mono),
+// so the test classes run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
