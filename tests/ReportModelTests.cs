@@ -84,6 +84,8 @@ namespace Tests
 		{
 			Licence.Grant();
 			CReport r = Report(Jet);
+			// A resolution of the printer's own list, as a report set up by the user has.
+			r.PageSettings.PrinterResolution = r.PageSettings.PrinterSettings.PrinterResolutions[0];
 			string file = Path.GetTempFileName();
 			r.SaveToFile(file);
 			CReport loaded = new CReport();
