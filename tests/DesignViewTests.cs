@@ -84,15 +84,18 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// Answers the next modal dialog of type T: fills it, then presses the button (Cancel if
-		/// filling fails, so the test goes on to fail on its asserts).
+		/// Answers the next modal dialog of type T within ten seconds: fills it, then presses the
+		/// button (Cancel if filling fails, so the test goes on to fail on its asserts).
 		/// </summary>
 		private static void Answer<T>(Action<T> fill, string sButton = "btnOK") where T : Form
 		{
 			Timer t = new Timer { Interval = 50 };
+			int iTicks = 0;
 			t.Tick += (s, e) =>
 			{
 				T f = Application.OpenForms.OfType<T>().FirstOrDefault();
+				if (++iTicks == 200)
+					t.Dispose();
 				if (f == null || !f.Visible)
 					return;
 				t.Dispose();
