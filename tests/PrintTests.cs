@@ -45,7 +45,7 @@ namespace Tests
 			{
 				c.Open();
 				SqliteCommand cmd = c.CreateCommand();
-				cmd.CommandText = "CREATE TABLE Sales (Id INTEGER PRIMARY KEY, Region TEXT, City TEXT, Amount REAL)";
+				cmd.CommandText = "CREATE TABLE Sales (Id INTEGER PRIMARY KEY, Region TEXT, City TEXT, Amount DOUBLE)";
 				cmd.ExecuteNonQuery();
 				cmd.CommandText = "INSERT INTO Sales (Region, City, Amount) VALUES (@r, @c, @a)";
 				foreach (object[] row in s_aRows)
@@ -171,6 +171,114 @@ namespace Tests
 				Assert.Equal(1, document.iMaxPage);
 			}
 			Assert.Equal(expected, m_drawn);
+		}
+	
+		/// <summary>Lays the report out as CPreviewControl's PrintPreviewControl does, and returns the pages.</summary>
+		private PreviewPageInfo[] PreviewPages()
+		{
+			PreviewPrintController controller = new PreviewPrintController();
+			CPrintDocument document = new CPrintDocument(m_report);
+			document.PrintController = controller;
+			document.Print();
+			return controller.GetPreviewPageInfo();
+		}
+
+		[Fact]
+		public void Algorithms_CSharpAndVBValuesCompileAndAppearOnThePage()
+		{
+			AddCSharp("\t\tpublic double Twice( Hashtable htData, ReportProperties props )\r\n\t\t{\r\n" +
+				"\t\t\treturn 2 * (double)((CHashTableData)htData[ \"SalesAmount\" ]).oData;\r\n\t\t}\r\n");
+			string sVB = m_report.VBasicAlgorithms.sCode;
+			m_report.VBasicAlgorithms.sCode = sVB.Insert(sVB.LastIndexOf("End Class"),
+				"Public Function Town( ByVal htData As Hashtable, ByVal props As ReportProperties ) As String\r\n" +
+				"\tReturn \"in \" & CType( htData( \"SalesCity\" ), CHashTableData ).oData\r\nEnd Function\r\n");
+			CSection detail = m_report.sectionDetail;
+			detail.Controls.Add(Data(detail, "Amount"));
+			foreach (CAlgorithm a in new CAlgorithm[] { new CAlgorithm(detail), new CAlgorithm(detail) })
+			{
+				a.eLanguage = detail.Controls.Count == 1 ? eLanguage.eVBasic : eLanguage.eCSharp;
+				a.sMethod = a.eLanguage == eLanguage.eVBasic ? "Town" : "Twice";
+				a.sFormatAlgorithm = "Trace";
+				detail.Controls.Add(a);
+			}
+			m_report.Orders.Add(new COrderItem("Sales", "Id", EOrderDirection.Ascending));
+			// The VB algorithm reads City, which no control shows: the report selects it as an extra field.
+			m_report.ExtraFields.Add(new CExtraField("Sales", "City"));
+
+			PreviewPages();
+
+			// Per row, drawn last to first: C# Twice, VB Town, then the amount.
+			Assert.Equal(s_aRows.SelectMany(r => new object[] { (2 * (double)r[2]).ToString(), "in " + r[1], r[2].ToString() }).ToArray(), m_drawn.ToArray());
+		}
+
+		[Fact]
+		public void Print_SendsThePagesToThePrinterAsAPdf()
+		{
+			m_report.sectionDetail.Controls.Add(Data(m_report.sectionDetail, "City"));
+			string sDir = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "PDF");
+			string[] asBefore = Directory.Exists(sDir) ? Directory.GetFiles(sDir) : new string[0];
+			CReportControl control = new CReportControl();
+			control.ViewState = CReportControl.EState.Sql;
+			control.SetReport(m_report);
+
+			Answer("Print", f => ((Button)f.AcceptButton).PerformClick());
+			control.Print();
+
+			string sText = "";
+			Stopwatch watch = Stopwatch.StartNew();
+			while (!s_aRows.All(r => sText.Contains((string)r[1])) && watch.Elapsed.TotalSeconds < 60)
+			{
+				System.Threading.Thread.Sleep(500);
+				foreach (string sPdf in Directory.Exists(sDir) ? Directory.GetFiles(sDir, "*.pdf").Except(asBefore) : new string[0])
+				{
+					Process p = Process.Start(new ProcessStartInfo("pdftotext", "\"" + sPdf + "\" -") { UseShellExecute = false, RedirectStandardOutput = true });
+					sText = p.StandardOutput.ReadToEnd();
+					p.WaitForExit();
+				}
+			}
+			Assert.All(s_aRows, r => Assert.Contains((string)r[1], sText));
+		}
+
+		[Fact]
+		public void PageSetup_WiderMarginsNarrowTheReportWidth()
+		{
+			CReportControl control = new CReportControl();
+			control.ViewState = CReportControl.EState.Sql;
+			control.SetReport(m_report);
+			m_report.SetWidth();
+			int iWidth = m_report.iWidth;
+
+			// Millimetres, as the dialog shows them in a metric region.
+			Answer("Page Setup", f =>
+			{
+				f.Controls.Find("textbox_left", true)[0].Text = "40";
+				f.Controls.Find("textbox_right", true)[0].Text = "40";
+				((Button)f.Controls.Find("button_ok", true)[0]).PerformClick();
+			});
+			control.ShowPageSettings();
+
+			Assert.Equal(157, m_report.PageSettings.Margins.Left);
+			Assert.True(m_report.iWidth < iWidth, m_report.iWidth + " < " + iWidth);
+		}
+
+		[Fact]
+		public void UncompilableAlgorithm_StopsWithTheCompilersErrorsAndDrawsNoPage()
+		{
+			m_report.sectionDetail.Controls.Add(Data(m_report.sectionDetail, "City"));
+			AddCSharp("\t\tpublic int Broken( Hashtable htData, ReportProperties props ) { return ; }\r\n");
+			string sMessage = null;
+			Answer("Error", f => { sMessage = f.ToString(); f.DialogResult = DialogResult.OK; });
+
+			PreviewPageInfo[] pages = PreviewPages();
+
+			Assert.NotNull(sMessage);
+			Assert.Empty(m_drawn);
+			Bitmap page = (Bitmap)pages.Single().Image;
+			for (int x = 0 ; x < page.Width ; x += 4)
+				for (int y = 0 ; y < page.Height ; y += 4)
+					Assert.Equal(Color.White.ToArgb(), page.GetPixel(x, y).ToArgb());
+			System.CodeDom.Compiler.CompilerError error = m_report.CSharpAlgorithms.CompileCore().Cast<System.CodeDom.Compiler.CompilerError>().Single();
+			Assert.Equal(m_report.CSharpAlgorithms.sCode.Split('\n').ToList().FindIndex(l => l.Contains("Broken")) + 1, error.Line);
 		}
 	}
 }
