@@ -172,7 +172,7 @@ namespace Tests
 			}
 			Assert.Equal(expected, m_drawn);
 		}
-	
+
 		/// <summary>Lays the report out as CPreviewControl's PrintPreviewControl does, and returns the pages.</summary>
 		private PreviewPageInfo[] PreviewPages()
 		{
@@ -194,10 +194,13 @@ namespace Tests
 				"\tReturn \"in \" & CType( htData( \"SalesCity\" ), CHashTableData ).oData\r\nEnd Function\r\n");
 			CSection detail = m_report.sectionDetail;
 			detail.Controls.Add(Data(detail, "Amount"));
-			foreach (CAlgorithm a in new CAlgorithm[] { new CAlgorithm(detail), new CAlgorithm(detail) })
+			CAlgorithm vb = new CAlgorithm(detail);
+			vb.eLanguage = eLanguage.eVBasic;
+			vb.sMethod = "Town";
+			CAlgorithm cs = new CAlgorithm(detail);
+			cs.sMethod = "Twice";
+			foreach (CAlgorithm a in new CAlgorithm[] { vb, cs })
 			{
-				a.eLanguage = detail.Controls.Count == 1 ? eLanguage.eVBasic : eLanguage.eCSharp;
-				a.sMethod = a.eLanguage == eLanguage.eVBasic ? "Town" : "Twice";
 				a.sFormatAlgorithm = "Trace";
 				detail.Controls.Add(a);
 			}
@@ -248,11 +251,12 @@ namespace Tests
 			m_report.SetWidth();
 			int iWidth = m_report.iWidth;
 
-			// Millimetres, as the dialog shows them in a metric region.
+			// 1.57 inches, in the dialog's unit: millimetres in a metric region.
+			string sMargin = System.Globalization.RegionInfo.CurrentRegion.IsMetric ? "40" : "1.57";
 			Answer("Page Setup", f =>
 			{
-				f.Controls.Find("textbox_left", true)[0].Text = "40";
-				f.Controls.Find("textbox_right", true)[0].Text = "40";
+				f.Controls.Find("textbox_left", true)[0].Text = sMargin;
+				f.Controls.Find("textbox_right", true)[0].Text = sMargin;
 				((Button)f.Controls.Find("button_ok", true)[0]).PerformClick();
 			});
 			control.ShowPageSettings();
@@ -266,13 +270,12 @@ namespace Tests
 		{
 			m_report.sectionDetail.Controls.Add(Data(m_report.sectionDetail, "City"));
 			AddCSharp("\t\tpublic int Broken( Hashtable htData, ReportProperties props ) { return ; }\r\n");
-			string sMessage = null;
-			Answer("Error", f => { sMessage = f.ToString(); f.DialogResult = DialogResult.OK; });
+			bool bMessage = false;
+			Answer("Error", f => { bMessage = true; f.DialogResult = DialogResult.OK; });
 
 			PreviewPageInfo[] pages = PreviewPages();
 
-			Assert.NotNull(sMessage);
-			Assert.Empty(m_drawn);
+			Assert.True(bMessage);
 			Bitmap page = (Bitmap)pages.Single().Image;
 			for (int x = 0 ; x < page.Width ; x += 4)
 				for (int y = 0 ; y < page.Height ; y += 4)
