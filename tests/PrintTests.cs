@@ -173,6 +173,54 @@ namespace Tests
 			Assert.Equal(expected, m_drawn);
 		}
 
+		[Fact]
+		public void Aggregates_NullsCountApartAndMinimumAndMaximumRestartPerGroup()
+		{
+			using (SqliteConnection c = new SqliteConnection("Data Source=" + m_sFile))
+			{
+				c.Open();
+				SqliteCommand cmd = c.CreateCommand();
+				cmd.CommandText = "INSERT INTO Sales (Region, City, Amount) VALUES ('North', 'Hull', NULL)";
+				cmd.ExecuteNonQuery();
+			}
+			CSectionPair sp = new CSectionPair(m_report);
+			m_report.SectionPairs.Add(sp);
+			sp.SetTableField("Sales", "Region");
+			m_report.Orders.Add(new COrderItem("Sales", "Region", EOrderDirection.Ascending));
+			// Drawn last to first: records, data, nulls, minimum, maximum, average.
+			foreach (eAggregate e in new eAggregate[] { eAggregate.eAverage, eAggregate.eMaximum, eAggregate.eMinimum, eAggregate.eCountNull, eAggregate.eCountData, eAggregate.eCountRecords })
+				sp.sectionFooter.Controls.Add(Aggregate(sp.sectionFooter, e, 0));
+
+			PreviewPages();
+
+			ArrayList expected = new ArrayList();
+			foreach (var region in s_aRows.Concat(new object[][] { new object[] { "North", "Hull", null } }).GroupBy(r => r[0]))
+			{
+				double[] ad = region.Where(r => r[2] != null).Select(r => (double)r[2]).ToArray();
+				expected.AddRange(new object[] { region.Count().ToString(), ad.Length.ToString(), (region.Count() - ad.Length).ToString(),
+					ad.Min().ToString(), ad.Max().ToString(), ad.Average().ToString() });
+			}
+			Assert.Equal(expected, m_drawn);
+		}
+
+		[Fact]
+		public void Preview_ARecordThatDoesNotFitMovesToTheNextPage()
+		{
+			AddCSharp("\t\tpublic void TracePage( Hashtable htData, ReportProperties props, CFormatControl format )\r\n" +
+				"\t\t{\r\n\t\t\t((IList)AppDomain.CurrentDomain.GetData( \"drawn\" )).Add( format.iPage + \":\" + format.sText );\r\n\t\t}\r\n");
+			CData d = Data(m_report.sectionDetail, "Amount");
+			d.sFormatAlgorithm = "TracePage";
+			m_report.sectionDetail.Controls.Add(d);
+			m_report.Orders.Add(new COrderItem("Sales", "Id", EOrderDirection.Ascending));
+			PageSettings page = m_report.PageSettings;
+			// Two records fit between the margins, above the page footer (the margin bounds are
+			// worked out as CReport.SetWidth does).
+			m_report.sectionDetail.iHeight = (page.Bounds.Height - page.Margins.Top - page.Margins.Bottom - m_report.spPage.sectionFooter.iHeight) / 2;
+
+			Assert.Equal(3, PreviewPages().Length);
+			Assert.Equal(s_aRows.Select((r, i) => (i / 2 + 1) + ":" + r[2]).ToArray(), m_drawn.ToArray());
+		}
+
 		/// <summary>Lays the report out as CPreviewControl's PrintPreviewControl does, and returns the pages.</summary>
 		private PreviewPageInfo[] PreviewPages()
 		{
