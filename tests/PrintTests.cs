@@ -22,7 +22,7 @@ namespace Tests
 	/// </summary>
 	public class PrintTests : IDisposable
 	{
-		// Region, City, Amount: ordered by region, then city.
+		// Region, City, Amount: ordered by region, city and row.
 		private static readonly object[][] s_aRows =
 		{
 			new object[] { "North", "Leeds", 10.0 }, new object[] { "North", "Leeds", 21.0 }, new object[] { "North", "York", 5.0 },
@@ -86,6 +86,7 @@ namespace Tests
 				sp.sectionHeader.Controls.Add(Data(sp.sectionHeader, sField));
 				m_report.Orders.Insert(0, new COrderItem("Sales", sField, EOrderDirection.Ascending));
 			}
+			m_report.Orders.Add(new COrderItem("Sales", "Id", EOrderDirection.Ascending));
 		}
 
 		private CData Data(CSection s, string sField)
