@@ -31,9 +31,13 @@ namespace MetadataViewer
 
 		public static CReport Report = null;
 
+		/// <summary>
+		/// The program's own assembly, which is the entry assembly when it runs (a test host has
+		/// none of its own).
+		/// </summary>
 		static Global()
 		{
-			Version myVersion = Assembly.GetEntryAssembly().GetName().Version;
+			Version myVersion = Assembly.GetExecutingAssembly().GetName().Version;
 
 			Version = myVersion.Major + "." + myVersion.Minor;
 		}
