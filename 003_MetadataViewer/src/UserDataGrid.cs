@@ -119,6 +119,7 @@ namespace MetadataViewer
 				DataGridColumnStyle cs = pd.PropertyType == typeof(bool) ? (DataGridColumnStyle)new DataGridBoolColumn() : new DataGridTextBoxColumn();
 				cs.MappingName = pd.Name;
 				cs.HeaderText = pd.Name;
+				cs.ReadOnly = pd.IsReadOnly;
 				if (Contains(pd.Name)) cs.Width = (int)this[pd.Name];
 				ts.GridColumnStyles.Add(cs);
 			}
