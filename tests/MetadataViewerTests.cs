@@ -46,8 +46,8 @@ namespace Tests
 			}
 		}
 
-		// The viewer as started, with no report yet and its start-up timer stopped, then let past the licence check. A
-		// clean start has no grid layout kept from before.
+		// The viewer as started, with no report yet and its start-up timer stopped, then let past
+		// the licence check. A clean start has no grid layout kept from before.
 		static FormMain Start(bool bClean = true)
 		{
 			if (bClean) Registry.CurrentUser.DeleteSubKeyTree(Global.DataGridRegistryPath, false);
@@ -241,6 +241,24 @@ namespace Tests
 			Select(form, "Tables/Customers/Columns");
 			Assert.Equal(new[] { "Name", "CustomerID", "City" }, Cells(grid, "ColumnName"));
 			Run(form, "MenuItemFileExit_Click");
+		}
+
+		[Fact]
+		public void ConnectionDialogInterrogatesTheNewDatabase()
+		{
+			SetDefaultConnection("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=/nonexistent.db");
+			FormMain form = Start();
+			Run(form, "MenuItemFileNew_Click", f => Press(f, DialogResult.OK));
+			string sConnection = MakeDatabase();
+			Run(form, "MenuItemDatabaseConnection_Click", f =>
+			{
+				Find(f, "TextBoxConnection").Text = sConnection;
+				((CheckBox)Find(f, "CheckBoxInterrogate")).Checked = true;
+				OK(f);
+			});
+			Assert.Equal(sConnection, Global.Report.sConnection);
+			Assert.Equal(new[] { "Customers", "Notes", "Orders" }, Names(Tree(form).Nodes[0]));
+			Run(form, "MenuItemFileExit_Click", f => Press(f, DialogResult.No));
 		}
 
 		[Fact]
