@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows.Forms;
 using LanneZo;
 using LanneZo.Controls;
@@ -17,10 +18,11 @@ namespace Tests
 		static Exception s_error;
 
 		/// <summary>
-		/// Runs act on the next visible dialog of type T. After ten seconds without one, or when
-		/// act throws, every open dialog is cancelled and the test fails.
+		/// Runs act on the next visible dialog of type T (named sType, if given). After ten
+		/// seconds without one, or when act throws, every open dialog is cancelled and the test
+		/// fails.
 		/// </summary>
-		static void Answer<T>(Action<T> act) where T : Form
+		static void Answer<T>(Action<T> act, string sType = null) where T : Form
 		{
 			Timer timer = new Timer();
 			timer.Interval = 50;
@@ -28,7 +30,7 @@ namespace Tests
 			timer.Tick += delegate
 			{
 				foreach (Form f in Application.OpenForms)
-					if (f is T && f.Visible)
+					if (f is T && f.Visible && (sType == null || f.GetType().Name == sType))
 					{
 						timer.Dispose();
 						try { act((T)f); }
@@ -48,17 +50,29 @@ namespace Tests
 		{
 			if (s_error == null)
 				s_error = e;
-			foreach (Form f in Application.OpenForms)
+			foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
 				f.DialogResult = DialogResult.Cancel;
 		}
 
 		static DialogResult Show(Form f)
 		{
 			s_error = null;
+			// A dialog nobody answers (say, a message box) is closed after a minute.
+			Timer watchdog = new Timer();
+			watchdog.Interval = 60000;
+			watchdog.Tick += delegate { watchdog.Dispose(); Fail(new TimeoutException("dialogs left open")); };
+			watchdog.Start();
 			DialogResult result = f.ShowDialog();
+			watchdog.Dispose();
 			if (s_error != null)
 				throw new Exception("Dialog failed", s_error);
 			return result;
+		}
+
+		static void AnswerMessageBox(DialogResult result)
+		{
+			// Mono's message box closes only from its buttons, which are named by their result.
+			Answer<Form>(f => { foreach (Control c in f.Controls) if (c.Text == result.ToString()) ((Button)c).PerformClick(); }, "MessageBoxForm");
 		}
 
 		static T Ctl<T>(Form f, string sName) where T : Control
@@ -140,6 +154,126 @@ namespace Tests
 			Assert.Equal(DialogResult.OK, Show(new CDlgReport(report)));
 
 			Assert.EndsWith("FROM Customers WHERE Customers.City LIKE 'P%'", report.sql);
+		}
+
+		/// <summary>
+		/// The default C# algorithms with one more data algorithm whose body is sBody.
+		/// </summary>
+		static string Code(CAlgorithms a, string sBody)
+		{
+			return a.sCode.Replace("\t\tpublic DateTime dtNow",
+				"\t\tpublic String Reversed( Hashtable htData, ReportProperties props )\r\n\t\t{\r\n\t\t\t" + sBody + "\r\n\t\t}\r\n\r\n\t\tpublic DateTime dtNow");
+		}
+
+		[Fact]
+		public void ReferenceAddedLetsAlgorithmsUsingItCompile()
+		{
+			CReport report = Report();
+			CAlgorithms a = report.CSharpAlgorithms;
+			a.sCode = Code(a, "return Microsoft.VisualBasic.Strings.StrReverse( \"abc\" );");
+			Assert.NotNull(a.CompileCore());
+
+			Answer<CDlgAlgorithmsEdit>(e =>
+			{
+				Answer<CDlgAlgorithmReferences>(r =>
+				{
+					Ctl<TextBox>(r, "textReference").Text = "Microsoft.VisualBasic.dll";
+					Click(r, "buttonAdd");
+					Click(r, "buttonOK");
+				});
+				Click(e, "buttonReferences");
+				Click(e, "buttonOK");
+			});
+			Assert.Equal(DialogResult.OK, Show(new CDlgAlgorithmsEdit(report, a)));
+
+			Assert.Contains("Microsoft.VisualBasic.dll", a.scReferencedAssemblies.Cast<string>());
+			Assert.Null(a.CompileCore());
+			Assert.Contains("Reversed", a.DataAlgorithms.Cast<string>());
+		}
+
+		[Fact]
+		public void InsertedDataAlgorithmIsWrittenAndCompiles()
+		{
+			CReport report = Report();
+			CAlgorithms a = report.CSharpAlgorithms;
+			Answer<CDlgAlgorithmsEdit>(e =>
+			{
+				// The user clicks into the class before inserting.
+				TextBox code = Ctl<TextBox>(e, "textCode");
+				code.SelectionStart = code.Text.IndexOf("\t\tpublic DateTime dtNow");
+				Answer<CDlgAlgorithmsInsertAlgorithm>(i => Click(i, "buttonOK"));
+				Answer<CDlgAlgorithmsInsertAlgorithmData>(d =>
+				{
+					Ctl<TextBox>(d, "textAlgorithmName").Text = "Discount";
+					Ctl<ComboBox>(d, "comboReturnType").SelectedItem = "Double";
+					Click(d, "buttonOK");
+				});
+				Click(e, "buttonInsertAlgorithm");
+				Click(e, "buttonOK");
+			});
+			Assert.Equal(DialogResult.OK, Show(new CDlgAlgorithmsEdit(report, a)));
+
+			Assert.Contains("public Double Discount( Hashtable htData, ReportProperties props )", a.sCode);
+			Assert.Null(a.CompileCore());
+			Assert.Contains("Discount", a.DataAlgorithms.Cast<string>());
+		}
+
+		[Fact]
+		public void FormatChosenIsTheOneDataIsFormattedWith()
+		{
+			CReport report = Report();
+			CData data = new CData(report.sectionDetail);
+			data.sTable = "Orders";
+			data.sField = "Total";
+			Answer<CDlgData>(d =>
+			{
+				Answer<CDlgFormat>(f =>
+				{
+					Ctl<ComboBox>(f, "comboFormat").Text = "N2";
+					Click(f, "btnOK");
+				});
+				Click(d, "buttonFormat");
+				Click(d, "btnOK");
+			});
+			Assert.Equal(DialogResult.OK, Show(new CDlgData(report, data)));
+
+			Assert.Equal(1234.5678.ToString("N2"), data.Format(1234.5678));
+		}
+
+		[Fact]
+		public void InsertedAggregateVariableNeedsAnIdentifierAndOffersItsField()
+		{
+			CReport report = Report();
+			CAlgorithms a = report.CSharpAlgorithms;
+			string sCode = null;
+			Answer<CDlgAlgorithmsEdit>(e =>
+			{
+				TextBox code = Ctl<TextBox>(e, "textCode");
+				code.SelectionStart = code.Text.IndexOf("\t\t\treturn DateTime.Now;");
+				Answer<CDlgAlgorithmsInsertVariable>(v =>
+				{
+					Ctl<ComboBox>(v, "cbTable").SelectedItem = "Orders";
+					Ctl<ComboBox>(v, "cbField").SelectedItem = "Total";
+					Ctl<RadioButton>(v, "radioAggregate").Checked = true;
+					Ctl<ComboBox>(v, "comboAggregate").SelectedItem = "Sum";
+					// A name with a space is refused and the dialog stays open.
+					Ctl<TextBox>(v, "textVariableName").Text = "Order Total";
+					AnswerMessageBox(DialogResult.OK);
+					Click(v, "buttonOK");
+					Assert.True(v.Visible);
+					Ctl<TextBox>(v, "textVariableName").Text = "Total";
+					// Orders.Total is in no control, so the editor offers it as an extra field.
+					AnswerMessageBox(DialogResult.Yes);
+					Click(v, "buttonOK");
+				});
+				Click(e, "buttonInsertVariable");
+				sCode = code.Text;
+				Click(e, "buttonCancel");
+			});
+			Assert.Equal(DialogResult.Cancel, Show(new CDlgAlgorithmsEdit(report, a)));
+
+			Assert.Contains("\t\t\tDouble SumOfTotal_Level0 = (Double)oaSumOfTotal[0];", sCode);
+			Assert.Equal("Orders.Total", report.ExtraFields[0].DisplayText);
 		}
 	}
 }
