@@ -1,10 +1,6 @@
 using System.Reflection;
 using LanneZo;
 
-// The programs' FormMain constructors set the licence from their placeholder keys, which would take
-// it away from tests running at the same time: tests run one at a time.
-[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Tests
 {
 	/// <summary>
