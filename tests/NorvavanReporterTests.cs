@@ -20,7 +20,7 @@ namespace Tests
 	/// HKCU\Software\Fabrikam Tools\NorvavanReporter (Mono: ~/.mono/registry); each test starts from
 	/// fresh settings there, with a default connection that is not interrogated.
 	/// </summary>
-	public class NorvavanReporterTests
+	public class NorvavanReporterTests : IDisposable
 	{
 		const string Key = "Software\\Fabrikam Tools\\NorvavanReporter";
 		static readonly string Dir = Path.Combine(Path.GetTempPath(), "NorvavanReporterTests");
@@ -29,6 +29,16 @@ namespace Tests
 		static System.Windows.Forms.Timer Answering = null;
 
 		static string StartConnection = null, StartTitle = null;
+		static readonly IWebProxy Proxy = WebRequest.DefaultWebProxy;
+
+		/// <summary>
+		/// Leaves no answers and no proxy to the tests that follow.
+		/// </summary>
+		public void Dispose()
+		{
+			if (Answering != null) Answering.Stop();
+			WebRequest.DefaultWebProxy = Proxy;
+		}
 
 		/// <summary>
 		/// Runs the program's Main once, as started with no argument (this also makes it the entry
