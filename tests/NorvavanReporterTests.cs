@@ -185,7 +185,7 @@ class Launcher
 		}
 
 		[Fact]
-		public void ConnectionInterrogateAndGuessRelationships()
+		public void ConnectionInterrogateAndGuessRelationshipsOnAnSQLiteFile()
 		{
 			Start();
 			Reset("Data Source=a.db");
@@ -195,9 +195,27 @@ class Launcher
 			Call(f, "MenuItemDatabaseGuess_Click");
 			Assert.Equal("Guess Relationships", Seen[Seen.Count - 1]);
 
-			Answer(delegate(Form d) { d.Controls["TextBoxConnection"].Text = "Data Source=b.db"; ((CheckBox)d.Controls["CheckBoxInterrogate"]).Checked = false; ((Button)d.Controls["ButtonOK"]).PerformClick(); });
+			string Db = Path.Combine(Dir, "shop.db");
+			File.Delete(Db);
+			using (Mono.Data.Sqlite.SqliteConnection c = new Mono.Data.Sqlite.SqliteConnection("Data Source=" + Db))
+			{
+				c.Open();
+				Mono.Data.Sqlite.SqliteCommand cmd = c.CreateCommand();
+				cmd.CommandText = "CREATE TABLE Customers (CustomerID INTEGER PRIMARY KEY, Name TEXT); CREATE TABLE Orders (OrderID INTEGER PRIMARY KEY, CustomerID INT)";
+				cmd.ExecuteNonQuery();
+			}
+			string Connection = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + Db;
+			Answer(delegate(Form d) { d.Controls["TextBoxConnection"].Text = Connection; ((CheckBox)d.Controls["CheckBoxInterrogate"]).Checked = true; ((Button)d.Controls["ButtonOK"]).PerformClick(); }, Press(DialogResult.OK));
 			Call(f, "MenuItemDatabaseConnetion_Click");
-			Assert.Equal("Data Source=b.db", Global.Report.sConnection);
+			Assert.Equal(Connection, Global.Report.sConnection);
+			Assert.NotNull(Global.Report.metadata.GetColumn("Orders", "CustomerID"));
+			Assert.Equal("Warning", Seen[Seen.Count - 1]);
+
+			// No foreign keys: after the "last resort" question, Orders.CustomerID is taken as one.
+			Answer(Press(DialogResult.Yes), Press(DialogResult.OK));
+			Call(f, "MenuItemDatabaseGuess_Click");
+			Assert.Equal(1, Global.Report.metadata.ForeignKeyCount);
+			Assert.NotNull(Global.Report.metadata.GetForeignKeys("Customers", "Orders"));
 			f.Dispose();
 		}
 
