@@ -8,8 +8,6 @@ namespace AlmeLia
 	using System.Data.SqlClient;
 	using System.Data.OleDb;
 	using Tree;
-	using LanneZo.Tables;
-	using LanneZo.Data;
 	using LanneZo.Where;
 
 	public class Parameters
@@ -70,10 +68,10 @@ namespace AlmeLia
 					WhereItem wi = o as WhereItem;
 					// Only template columns compared with the literal "?" count. IsNull and
 					// IsNotNull take no right-hand value, so they are skipped even when marked.
-					if( wi.lhs.Mode == WhereItemItem.EMode.Template
-							&& wi.Function != WhereItem.EFunction.IsNull
-							&& wi.Function != WhereItem.EFunction.IsNotNull
-							&& wi.rhs.Mode == WhereItemItem.EMode.String
+					if( wi.lhs.Mode == WhereItemItem.EMode.field
+							&& wi.Function != WhereItem.EFunction.isnull
+							&& wi.Function != WhereItem.EFunction.isnotnull
+							&& wi.rhs.Mode == WhereItemItem.EMode.text
 							&& wi.rhs.Text == "?" )
 					{
 						aParameters.Add( new Parameter( wi ) );
@@ -166,7 +164,7 @@ namespace AlmeLia
 		{
 			// Overwrites the "?" in the report's where tree, so a later parse of the same tree
 			// finds no parameter.
-			WhereItem.rhs.Mode = WhereItemItem.EMode.Value;
+			WhereItem.rhs.Mode = WhereItemItem.EMode.data;
 			WhereItem.rhs.Data = Data;
 		}
 	}
@@ -286,16 +284,16 @@ namespace AlmeLia
 				LabelOperator.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
                     switch (Parameter.WhereItem.Function)
                     {
-                        case WhereItem.EFunction.Equal: LabelOperator.Text = "="; break;
-                        case WhereItem.EFunction.NotEqual: LabelOperator.Text = "<>"; break;
-                        case WhereItem.EFunction.Greater: LabelOperator.Text = ">"; break;
-                        case WhereItem.EFunction.GreaterOrEqual: LabelOperator.Text = ">="; break;
-                        case WhereItem.EFunction.Less: LabelOperator.Text = "<"; break;
-                        case WhereItem.EFunction.LessOrEqual: LabelOperator.Text = "<="; break;
-                        case WhereItem.EFunction.Like: LabelOperator.Text = "LIKE"; break;
-                        case WhereItem.EFunction.IsNull: LabelOperator.Text = "Is Null"; break;
-                        case WhereItem.EFunction.IsNotNull: LabelOperator.Text = "Is Not Null"; break;
-                        case WhereItem.EFunction.Operator: LabelOperator.Text = ""; break;
+                        case WhereItem.EFunction.equals: LabelOperator.Text = "="; break;
+                        case WhereItem.EFunction.notequals: LabelOperator.Text = "<>"; break;
+                        case WhereItem.EFunction.greaterthan: LabelOperator.Text = ">"; break;
+                        case WhereItem.EFunction.greaterthanorequals: LabelOperator.Text = ">="; break;
+                        case WhereItem.EFunction.lessthan: LabelOperator.Text = "<"; break;
+                        case WhereItem.EFunction.lessthanorequals: LabelOperator.Text = "<="; break;
+                        case WhereItem.EFunction.like: LabelOperator.Text = "LIKE"; break;
+                        case WhereItem.EFunction.isnull: LabelOperator.Text = "Is Null"; break;
+                        case WhereItem.EFunction.isnotnull: LabelOperator.Text = "Is Not Null"; break;
+                        case WhereItem.EFunction.none: LabelOperator.Text = ""; break;
                     }
                     x += LabelOperator.Size.Width;
 
