@@ -1,0 +1,121 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using AlmeLia;
+using LanneZo.Controls;
+using LanneZo.Metadata;
+using LanneZo.Report;
+using LanneZo.Where;
+using Mono.Data.Sqlite;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// AlmeLia's prompts, called as a report's OnSetConnection algorithm calls them; the test answers
+	/// each dialog as a user would.
+	/// </summary>
+	public class AlmeLiaTests
+	{
+		// Answers the next dialog named sName once it shows: fill sets its controls and presses a button.
+		static void Answer(string sName, Action<Form> fill)
+		{
+			Timer t = new Timer { Interval = 50 };
+			t.Tick += (s, e) =>
+			{
+				Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Name == sName && x.Visible);
+				if (f == null)
+					return;
+				t.Dispose();
+				try { fill(f); }
+				catch { f.DialogResult = DialogResult.Abort; }
+			};
+			t.Start();
+		}
+
+		static void Press(Form f, string sButton)
+		{
+			((Button)f.Controls[sButton]).PerformClick();
+		}
+
+		// An SQLite file of orders, served as the Jet provider by stubs/OleDb.
+		static string MakeOrders()
+		{
+			string sFile = Path.Combine(Path.GetTempPath(), "almelia-" + Guid.NewGuid().ToString("N") + ".db");
+			using (SqliteConnection conn = new SqliteConnection("Data Source=" + sFile))
+			{
+				conn.Open();
+				SqliteCommand cmd = conn.CreateCommand();
+				cmd.CommandText = "CREATE TABLE Orders (OrderID INTEGER PRIMARY KEY, Customer TEXT, Qty INTEGER);" +
+					"INSERT INTO Orders (Customer, Qty) VALUES ('Bob', 5), ('Ann', 3), ('Bob', 7), ('Cid', 3);";
+				cmd.ExecuteNonQuery();
+			}
+			return "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + sFile;
+		}
+
+		// A report listing the orders' customers, with a "?" condition per function given.
+		static CReport MakeReport(string sConnection, params WhereItem.EFunction[] aFunctions)
+		{
+			CMetadata metadata = new CMetadata();
+			Assert.True(metadata.Interrogate(sConnection));
+			CReport report = new CReport(sConnection, metadata);
+			CData data = new CData(report.sectionDetail);
+			data.sTable = "Orders";
+			data.sField = "Customer";
+			report.sectionDetail.Controls.Add(data);
+			string[] asFields = { "Customer", "Qty" };
+			for (int i = aFunctions.Length - 1; i >= 0; i--)
+			{
+				WhereItem wi = new WhereItem(sConnection);
+				wi.lhs.Table = "Orders";
+				wi.lhs.Field = asFields[i];
+				wi.Function = aFunctions[i];
+				wi.rhs.Mode = WhereItemItem.EMode.text;
+				wi.rhs.Text = "?";
+				WhereTreeNode andOr, item;
+				WhereTreeNode.InsertRootChild(report.WhereTree.root, wi, out andOr, out item);
+			}
+			return report;
+		}
+
+		[Fact]
+		public void GetLoginAppendsUserAndPasswordAndCancelLeavesConnection()
+		{
+			Licence.Grant();
+			CReport report = new CReport("A=1", new CMetadata());
+
+			Answer("DlgLogin", f => { f.Controls["tbUserID"].Text = "ann"; f.Controls["tbPassword"].Text = "pw"; Press(f, "btnOK"); });
+			Assert.True(Login.GetLogin(report));
+			Assert.Equal("A=1;User ID=\"ann\";Password=\"pw\";", report.sConnection);
+
+			Answer("DlgLogin", f => { f.Controls["tbUserID"].Text = "bob"; Press(f, "btnCancel"); });
+			Assert.False(Login.GetLogin(report));
+			Assert.Equal("A=1;User ID=\"ann\";Password=\"pw\";", report.sConnection);
+		}
+
+		[Fact]
+		public void GetParametersFillsCombosFromDatabaseAndPutsChoicesInSql()
+		{
+			Licence.Grant();
+			CReport report = MakeReport(MakeOrders(), WhereItem.EFunction.equals, WhereItem.EFunction.greaterthanorequals);
+
+			string[][] aasItems = null;
+			Answer("CDialog", f =>
+			{
+				ComboBox[] acb = f.Controls.OfType<ComboBox>().ToArray();
+				aasItems = acb.Select(cb => cb.Items.Cast<object>().Select(o => o.ToString()).ToArray()).ToArray();
+				acb[0].SelectedIndex = 1;
+				acb[1].SelectedIndex = 1;
+				Press(f, "ButtonOK");
+			});
+			ArrayList a = Parameters.GetParameters(report);
+
+			Assert.Equal(new[] { new[] { "Ann", "Bob", "Cid" }, new[] { "3", "5", "7" } }, aasItems);
+			Assert.Equal(new object[] { "Bob", 5L }, a.Cast<Parameter>().Select(p => p.Data).ToArray());
+			Assert.EndsWith("WHERE Orders.Customer = 'Bob' AND Orders.Qty >= 5", report.sql);
+			Assert.Null(Global.Report);
+		}
+	}
+}
