@@ -86,12 +86,17 @@ namespace Tests
 			Licence.Grant();
 			CReport report = new CReport("A=1", new CMetadata());
 
+			Login.RememberUserID = true;
 			Answer("DlgLogin", f => { f.Controls["tbUserID"].Text = "ann"; f.Controls["tbPassword"].Text = "pw"; Press(f, "btnOK"); });
 			Assert.True(Login.GetLogin(report));
 			Assert.Equal("A=1;User ID=\"ann\";Password=\"pw\";", report.sConnection);
 
-			Answer("DlgLogin", f => { f.Controls["tbUserID"].Text = "bob"; Press(f, "btnCancel"); });
+			// The remembered user ID is offered again; the password is not.
+			string sShown = null;
+			Answer("DlgLogin", f => { sShown = f.Controls["tbUserID"].Text + "/" + f.Controls["tbPassword"].Text; Press(f, "btnCancel"); });
 			Assert.False(Login.GetLogin(report));
+			Login.RememberUserID = false;
+			Assert.Equal("ann/", sShown);
 			Assert.Equal("A=1;User ID=\"ann\";Password=\"pw\";", report.sConnection);
 		}
 
@@ -116,6 +121,16 @@ namespace Tests
 			Assert.Equal(new object[] { "Bob", 5L }, a.Cast<Parameter>().Select(p => p.Data).ToArray());
 			Assert.EndsWith("WHERE Orders.Customer = 'Bob' AND Orders.Qty >= 5", report.sql);
 			Assert.Null(Global.Report);
+
+			// The next report with the same conditions offers the last choices as typed text, which
+			// is converted to the column's type; a report without "?" shows no dialog.
+			report = MakeReport(report.sConnection, WhereItem.EFunction.equals, WhereItem.EFunction.greaterthanorequals);
+			string sShown = null;
+			Answer("CDialog", f => { sShown = string.Join("/", f.Controls.OfType<ComboBox>().Select(cb => cb.Text)); Press(f, "ButtonOK"); });
+			a = Parameters.GetParameters(report);
+			Assert.Equal("Bob/5", sShown);
+			Assert.Equal(new object[] { "Bob", 5L }, a.Cast<Parameter>().Select(p => p.Data).ToArray());
+			Assert.Empty(Parameters.GetParameters(MakeReport(report.sConnection)));
 		}
 	}
 }
