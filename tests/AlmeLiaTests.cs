@@ -25,7 +25,7 @@ namespace Tests
 			Timer t = new Timer { Interval = 50 };
 			t.Tick += (s, e) =>
 			{
-				Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Name == sName && x.Visible);
+				Form f = Application.OpenForms.Cast<Form>().LastOrDefault(x => x.Name == sName && x.Visible);
 				if (f == null)
 					return;
 				t.Dispose();
@@ -63,7 +63,7 @@ namespace Tests
 			CReport report = new CReport(sConnection, metadata);
 			CData data = new CData(report.sectionDetail);
 			data.sTable = "Orders";
-			data.sField = "Customer";
+			data.sField = "Qty";
 			report.sectionDetail.Controls.Add(data);
 			string[] asFields = { "Customer", "Qty" };
 			for (int i = aFunctions.Length - 1; i >= 0; i--)
@@ -120,7 +120,7 @@ namespace Tests
 			Assert.Equal(new[] { new[] { "Ann", "Bob", "Cid" }, new[] { "3", "5", "7" } }, aasItems);
 			Assert.Equal(new object[] { "Bob", 5L }, a.Cast<Parameter>().Select(p => p.Data).ToArray());
 			Assert.EndsWith("WHERE Orders.Customer = 'Bob' AND Orders.Qty >= 5", report.sql);
-			Assert.Null(Global.Report);
+			Assert.Null(AlmeLia.Global.Report);
 
 			// The next report with the same conditions offers the last choices as typed text, which
 			// is converted to the column's type; a report without "?" shows no dialog.
@@ -131,6 +131,39 @@ namespace Tests
 			Assert.Equal("Bob/5", sShown);
 			Assert.Equal(new object[] { "Bob", 5L }, a.Cast<Parameter>().Select(p => p.Data).ToArray());
 			Assert.Empty(Parameters.GetParameters(MakeReport(report.sConnection)));
+		}
+
+		// Through CReport.Print, which lays out the pages in the same CPrintDocument as the preview.
+		// Mono's PrintPreviewControl prints again from each repaint until its pages exist, and
+		// ShowDialog repaints the disabled forms at once, so in the preview each prompt starts
+		// another print.
+		[Fact]
+		public void ExampleAlgorithmMakesPrintAskAndPrintOnlyMatchingRows()
+		{
+			Licence.Grant();
+			CReport report = MakeReport(MakeOrders(), WhereItem.EFunction.equals);
+			((CData)report.sectionDetail.Controls[0]).sFormatAlgorithm = "Trace";
+			ArrayList drawn = new ArrayList();
+			AppDomain.CurrentDomain.SetData("drawn", drawn);
+			// The README's example, and a format algorithm that notes each text laid out.
+			report.CSharpAlgorithms.AddAssemblyReference(".\\AlmeLia.dll");
+			string sCode = report.CSharpAlgorithms.sCode;
+			report.CSharpAlgorithms.sCode = sCode.Insert(sCode.LastIndexOf("//---"),
+				"\t\tpublic void OnSetConnection( ReportProperties props, OnSetConnectionArgs args )\r\n" +
+				"\t\t{\r\n" +
+				"\t\t\tif( ! AlmeLia.Login.GetLogin( props.report ) )\r\n" +
+				"\t\t\t\tprops.bStopPrint = true;\r\n" +
+				"\t\t\telse\r\n" +
+				"\t\t\t\tAlmeLia.Parameters.GetParameters( props.report );\r\n" +
+				"\t\t}\r\n" +
+				"\t\tpublic void Trace( Hashtable htData, ReportProperties props, CFormatControl format )\r\n" +
+				"\t\t{\r\n\t\t\t((IList)AppDomain.CurrentDomain.GetData( \"drawn\" )).Add( format.sText );\r\n\t\t}\r\n");
+
+			Answer("DlgLogin", f => { f.Controls["tbUserID"].Text = "ann"; Press(f, "btnOK"); });
+			Answer("CDialog", f => { f.Controls.OfType<ComboBox>().Single().SelectedIndex = 1; Press(f, "ButtonOK"); });
+			report.Print();
+			// Bob's two orders only.
+			Assert.Equal(new[] { "5", "7" }, drawn.Cast<string>().ToArray());
 		}
 	}
 }
