@@ -86,11 +86,29 @@ namespace LanneZo
 		}
 
 		/// <summary>
+		/// Mono's PrintPreviewControl prints again from each repaint until it has its pages, and a
+		/// dialog shown while the print begins (a script's prompt, a compile error) repaints it, so
+		/// a print started meanwhile is cancelled.
+		/// </summary>
+		private bool m_bBeginPrint = false;
+		protected override void OnBeginPrint(PrintEventArgs e)
+		{
+			if (m_bBeginPrint)
+			{
+				e.Cancel = true;
+				return;
+			}
+			m_bBeginPrint = true;
+			try { BeginPrint(e); }
+			finally { m_bBeginPrint = false; }
+		}
+
+		/// <summary>
 		/// Scripts are compiled and instantiated before the query opens, so a compile failure stops
 		/// the print without touching the database. OnSetConnection runs first so scripts can
 		/// adjust the connection, or cancel, before any data is read.
 		/// </summary>
-		protected override void OnBeginPrint(PrintEventArgs e)
+		private void BeginPrint(PrintEventArgs e)
 		{
 			base.OnBeginPrint(e);
 
