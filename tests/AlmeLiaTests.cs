@@ -1,9 +1,12 @@
 using System;
 using System.Collections;
+using System.Diagnostics;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using AlmeLia;
+using LanneZo;
 using LanneZo.Controls;
 using LanneZo.Metadata;
 using LanneZo.Report;
@@ -133,12 +136,8 @@ namespace Tests
 			Assert.Empty(Parameters.GetParameters(MakeReport(report.sConnection)));
 		}
 
-		// Through CReport.Print, which lays out the pages in the same CPrintDocument as the preview.
-		// Mono's PrintPreviewControl prints again from each repaint until its pages exist, and
-		// ShowDialog repaints the disabled forms at once, so in the preview each prompt starts
-		// another print.
 		[Fact]
-		public void ExampleAlgorithmMakesPrintAskAndPrintOnlyMatchingRows()
+		public void ExampleAlgorithmMakesPreviewAskAndPrintOnlyMatchingRows()
 		{
 			Licence.Grant();
 			CReport report = MakeReport(MakeOrders(), WhereItem.EFunction.equals);
@@ -161,7 +160,19 @@ namespace Tests
 
 			Answer("DlgLogin", f => { f.Controls["tbUserID"].Text = "ann"; Press(f, "btnOK"); });
 			Answer("CDialog", f => { f.Controls.OfType<ComboBox>().Single().SelectedIndex = 1; Press(f, "ButtonOK"); });
-			report.Print();
+			using (Form form = new Form())
+			{
+				CReportControl control = new CReportControl();
+				control.Size = new Size(700, 500);
+				form.Controls.Add(control);
+				control.ViewState = CReportControl.EState.Preview;
+				control.SetReport(report);
+				form.Show();
+				CPrintDocument document = (CPrintDocument)control.Controls.OfType<CPreviewControl>().Single().Controls.OfType<PrintPreviewControl>().Single().Document;
+				Stopwatch watch = Stopwatch.StartNew();
+				while (!document.bMaxPageSet && watch.Elapsed.TotalSeconds < 60)
+					Application.DoEvents();
+			}
 			// Bob's two orders only.
 			Assert.Equal(new[] { "5", "7" }, drawn.Cast<string>().ToArray());
 		}
