@@ -58,7 +58,7 @@ namespace Tests
 			return "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + sFile;
 		}
 
-		// A report listing the orders' customers, with a "?" condition per function given.
+		// A report listing the orders' quantities, with a "?" condition per function given (Customer, Qty).
 		static CReport MakeReport(string sConnection, params WhereItem.EFunction[] aFunctions)
 		{
 			CMetadata metadata = new CMetadata();
