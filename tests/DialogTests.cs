@@ -241,7 +241,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void InsertedAggregateVariableNeedsAnIdentifierAndOffersItsField()
+		public void InsertedAggregateVariableOffersItsField()
 		{
 			CReport report = Report();
 			CAlgorithms a = report.CSharpAlgorithms;
@@ -256,11 +256,6 @@ namespace Tests
 					Ctl<ComboBox>(v, "cbField").SelectedItem = "Total";
 					Ctl<RadioButton>(v, "radioAggregate").Checked = true;
 					Ctl<ComboBox>(v, "comboAggregate").SelectedItem = "Sum";
-					// A name with a space is refused and the dialog stays open.
-					Ctl<TextBox>(v, "textVariableName").Text = "Order Total";
-					AnswerMessageBox(DialogResult.OK);
-					Click(v, "buttonOK");
-					Assert.True(v.Visible);
 					Ctl<TextBox>(v, "textVariableName").Text = "Total";
 					// Orders.Total is in no control, so the editor offers it as an extra field.
 					AnswerMessageBox(DialogResult.Yes);

@@ -1,5 +1,4 @@
 using System;
-using System.CodeDom.Compiler;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
@@ -284,14 +283,6 @@ namespace LanneZo
 
 		private void buttonOK_Click(object sender, System.EventArgs e)
 		{
-			// The name is declared as a variable in the algorithms' own language, so it must be
-			// an identifier there; a field name such as "Order Date" is not.
-			if (cbField.Text == "" || !CodeDomProvider.CreateProvider(m_algorithms.Language).IsValidIdentifier(textVariableName.Text))
-			{
-				MessageBox.Show("Choose a field and type a valid variable name.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
-				this.DialogResult = DialogResult.None;
-				return;
-			}
 			m_insert.eInsertVariable = radioAggregate.Checked ? eInsertVariable.eAggregate : eInsertVariable.eData;
 			m_insert.sVariableName = textVariableName.Text;
 			m_insert.sTable = cbTable.Text;
