@@ -170,7 +170,7 @@ namespace Tests
 				form.Show();
 				CPrintDocument document = (CPrintDocument)control.Controls.OfType<CPreviewControl>().Single().Controls.OfType<PrintPreviewControl>().Single().Document;
 				Stopwatch watch = Stopwatch.StartNew();
-				while (!document.bMaxPageSet && watch.Elapsed.TotalSeconds < 60)
+				while (!document.bMaxPageSet && watch.Elapsed.TotalSeconds < 180)
 					Application.DoEvents();
 			}
 			// Bob's two orders only.

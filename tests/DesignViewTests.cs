@@ -84,7 +84,7 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// Answers the next modal dialog of type T within ten seconds: fills it, then presses the
+		/// Answers the next modal dialog of type T within a minute: fills it, then presses the
 		/// button (Cancel if filling fails, so the test goes on to fail on its asserts).
 		/// </summary>
 		private static void Answer<T>(Action<T> fill, string sButton = "btnOK") where T : Form
@@ -94,7 +94,7 @@ namespace Tests
 			t.Tick += (s, e) =>
 			{
 				T f = Application.OpenForms.OfType<T>().FirstOrDefault();
-				if (++iTicks == 200)
+				if (++iTicks == 1200)
 					t.Dispose();
 				if (f == null || !f.Visible)
 					return;

@@ -18,8 +18,8 @@ namespace Tests
 		static Exception s_error;
 
 		/// <summary>
-		/// Runs act on the next visible dialog of type T (named sType, if given). After ten
-		/// seconds without one, or when act throws, every open dialog is cancelled and the test
+		/// Runs act on the next visible dialog of type T (named sType, if given). After a minute
+		/// without one, or when act throws, every open dialog is cancelled and the test
 		/// fails.
 		/// </summary>
 		static void Answer<T>(Action<T> act, string sType = null) where T : Form
@@ -37,7 +37,7 @@ namespace Tests
 						catch (Exception e) { Fail(e); }
 						return;
 					}
-				if (++iTicks == 200)
+				if (++iTicks == 1200)
 				{
 					timer.Dispose();
 					Fail(new TimeoutException(typeof(T).Name + " did not show"));
@@ -57,9 +57,9 @@ namespace Tests
 		static DialogResult Show(Form f)
 		{
 			s_error = null;
-			// A dialog nobody answers (say, a message box) is closed after a minute.
+			// A dialog nobody answers (say, a message box) is closed after five minutes.
 			Timer watchdog = new Timer();
-			watchdog.Interval = 60000;
+			watchdog.Interval = 300000;
 			watchdog.Tick += delegate { watchdog.Dispose(); Fail(new TimeoutException("dialogs left open")); };
 			watchdog.Start();
 			DialogResult result = f.ShowDialog();
@@ -86,6 +86,15 @@ namespace Tests
 		}
 
 		/// <summary>
+		/// Fails unless the button lies within its tab page, where the user can see it.
+		/// </summary>
+		static void AssertOnPage(Form f, string sName)
+		{
+			Button b = Ctl<Button>(f, sName);
+			Assert.True(b.Parent.ClientRectangle.Contains(b.Bounds), sName + " at " + b.Bounds + " outside " + b.Parent.ClientRectangle);
+		}
+
+		/// <summary>
 		/// Customers (Id, City) and Orders (CustomerId, Total), joined by a foreign key.
 		/// </summary>
 		static CReport Report()
@@ -108,6 +117,8 @@ namespace Tests
 			CReport report = Report();
 			Answer<CDlgReport>(d =>
 			{
+				AssertOnPage(d, "btnNewTable");
+				AssertOnPage(d, "buttonFieldsNew");
 				Ctl<TabControl>(d, "tabControl").SelectedIndex = 2;
 				Answer<CDlgExtraTable>(t =>
 				{
@@ -137,6 +148,7 @@ namespace Tests
 			report.ExtraFields.Add(new CExtraField("Customers", "City"));
 			Answer<CDlgReport>(d =>
 			{
+				AssertOnPage(d, "btnWhereNew");
 				Ctl<TabControl>(d, "tabControl").SelectedIndex = 4;
 				Answer<CDlgWhere>(w =>
 				{

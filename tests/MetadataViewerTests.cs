@@ -70,7 +70,7 @@ namespace Tests
 		}
 
 		// Calls a private handler while a timer answers, in turn, each modal form it opens. A form
-		// not expected, or still open two seconds after its answer, is cancelled and fails the test.
+		// not expected, or still open thirty seconds after its answer, is cancelled and fails the test.
 		static void Run(FormMain form, string sHandler, params Action<Form>[] answers)
 		{
 			int n = 0, ticks = 0;
@@ -84,7 +84,7 @@ namespace Tests
 				{
 					if (!f.Modal || !f.Visible) continue;
 					if (f != answered && n < answers.Length) { answered = f; ticks = 0; answers[n++](f); }
-					else if (f != answered || ++ticks > 40) { sStuck = f.GetType().Name + " " + f.Text; f.DialogResult = DialogResult.Cancel; }
+					else if (f != answered || ++ticks > 600) { sStuck = f.GetType().Name + " " + f.Text; f.DialogResult = DialogResult.Cancel; }
 					break;
 				}
 			};

@@ -126,8 +126,10 @@ class Launcher
 			si.RedirectStandardOutput = true;
 			si.EnvironmentVariables["MONO_PATH"] = AppDomain.CurrentDomain.BaseDirectory;
 			Process p = Process.Start(si);
+			// The program asks the X clipboard's owner at start, which may be this test host (the
+			// design view tests cut and copy): its messages are handled while the program runs.
+			while (!p.WaitForExit(50)) Application.DoEvents();
 			string Output = p.StandardOutput.ReadToEnd();
-			p.WaitForExit();
 			Assert.Equal("Data Source=one.db|one - NorvavanReporter v0.0.1", Output.Trim());
 		}
 
@@ -295,9 +297,14 @@ class Launcher
 			{
 				Answer(Read);
 				Call(f, "MenuItemHelpCheckVersion_Click");
-				// At start-up the same version shows nothing.
-				Answer(Press(DialogResult.Cancel));
+				// At start-up the same version shows nothing: the dialog ends itself with OK, and
+				// only one still open half a minute later is cancelled.
+				Answering.Stop();
+				System.Windows.Forms.Timer Late = new System.Windows.Forms.Timer { Interval = 30000 };
+				Late.Tick += delegate { Late.Stop(); foreach (Form d in Application.OpenForms) if (d is DlgCheckVersion) d.DialogResult = DialogResult.Cancel; };
+				Late.Start();
 				Assert.Equal(DialogResult.OK, new DlgCheckVersion(false).ShowDialog());
+				Late.Dispose();
 			}
 			Assert.Equal("You have the latest version, v" + Global.Version + ".", Message);
 			Assert.False(Get);

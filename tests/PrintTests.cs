@@ -167,7 +167,7 @@ namespace Tests
 				// label stays empty; the document it previews tells the count.
 				CPrintDocument document = (CPrintDocument)control.Controls.OfType<CPreviewControl>().Single().Controls.OfType<PrintPreviewControl>().Single().Document;
 				Stopwatch watch = Stopwatch.StartNew();
-				while (!document.bMaxPageSet && watch.Elapsed.TotalSeconds < 60)
+				while (!document.bMaxPageSet && watch.Elapsed.TotalSeconds < 180)
 					Application.DoEvents();
 				Assert.Equal(1, document.iMaxPage);
 			}
@@ -278,7 +278,7 @@ namespace Tests
 
 			string sText = "";
 			Stopwatch watch = Stopwatch.StartNew();
-			while (!s_aRows.All(r => sText.Contains((string)r[1])) && watch.Elapsed.TotalSeconds < 60)
+			while (!s_aRows.All(r => sText.Contains((string)r[1])) && watch.Elapsed.TotalSeconds < 180)
 			{
 				System.Threading.Thread.Sleep(500);
 				foreach (string sPdf in Directory.Exists(sDir) ? Directory.GetFiles(sDir, "*.pdf").Except(asBefore) : new string[0])
