@@ -158,21 +158,34 @@ namespace Tests
 				"\t\tpublic void Trace( Hashtable htData, ReportProperties props, CFormatControl format )\r\n" +
 				"\t\t{\r\n\t\t\t((IList)AppDomain.CurrentDomain.GetData( \"drawn\" )).Add( format.sText );\r\n\t\t}\r\n");
 
-			Answer("DlgLogin", f => { f.Controls["tbUserID"].Text = "ann"; Press(f, "btnOK"); });
+			// The preview is repainted while the login prompt is up, as when a window moves over it.
+			PrintPreviewControl preview = null;
+			Answer("DlgLogin", f => { preview.Invalidate(); preview.Update(); f.Controls["tbUserID"].Text = "ann"; Press(f, "btnOK"); });
 			Answer("CDialog", f => { f.Controls.OfType<ComboBox>().Single().SelectedIndex = 1; Press(f, "ButtonOK"); });
-			using (Form form = new Form())
+			Exception thrown = null;
+			System.Threading.ThreadExceptionEventHandler handler = (s, e) => thrown = e.Exception;
+			Application.ThreadException += handler;
+			try
 			{
-				CReportControl control = new CReportControl();
-				control.Size = new Size(700, 500);
-				form.Controls.Add(control);
-				control.ViewState = CReportControl.EState.Preview;
-				control.SetReport(report);
-				form.Show();
-				CPrintDocument document = (CPrintDocument)control.Controls.OfType<CPreviewControl>().Single().Controls.OfType<PrintPreviewControl>().Single().Document;
-				Stopwatch watch = Stopwatch.StartNew();
-				while (!document.bMaxPageSet && watch.Elapsed.TotalSeconds < 180)
-					Application.DoEvents();
+				using (Form form = new Form())
+				{
+					CReportControl control = new CReportControl();
+					control.Size = new Size(700, 500);
+					form.Controls.Add(control);
+					control.ViewState = CReportControl.EState.Preview;
+					control.SetReport(report);
+					preview = control.Controls.OfType<CPreviewControl>().Single().Controls.OfType<PrintPreviewControl>().Single();
+					form.Show();
+					CPrintDocument document = (CPrintDocument)preview.Document;
+					Stopwatch watch = Stopwatch.StartNew();
+					while (!document.bMaxPageSet && watch.Elapsed.TotalSeconds < 180)
+						Application.DoEvents();
+					preview.Refresh();
+					Assert.NotEmpty((Array)typeof(PrintPreviewControl).GetField("image_cache", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(preview));
+				}
 			}
+			finally { Application.ThreadException -= handler; }
+			Assert.Null(thrown);
 			// Bob's two orders only.
 			Assert.Equal(new[] { "5", "7" }, drawn.Cast<string>().ToArray());
 		}

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Printing;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -292,23 +293,41 @@ namespace Tests
 		}
 
 		[Fact]
-		public void PageSetup_WiderMarginsNarrowTheReportWidth()
+		public void PageSetup_KeepsMarginsOnOkAndWiderMarginsNarrowTheReportWidth()
 		{
 			CReportControl control = new CReportControl();
 			control.ViewState = CReportControl.EState.Sql;
 			control.SetReport(m_report);
 			m_report.SetWidth();
 			int iWidth = m_report.iWidth;
+			Margins before = (Margins)m_report.PageSettings.Margins.Clone();
 
-			// 1.57 inches, in the dialog's unit: millimetres in a metric region.
-			string sMargin = System.Globalization.RegionInfo.CurrentRegion.IsMetric ? "40" : "1.57";
-			Answer("Page Setup", f =>
+			// A metric region, where the dialog speaks millimetres.
+			CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+			System.Threading.Thread.CurrentThread.CurrentCulture = new CultureInfo("en-GB");
+			culture.ClearCachedData();
+			try
 			{
-				f.Controls.Find("textbox_left", true)[0].Text = sMargin;
-				f.Controls.Find("textbox_right", true)[0].Text = sMargin;
-				((Button)f.Controls.Find("button_ok", true)[0]).PerformClick();
-			});
-			control.ShowPageSettings();
+				// OK alone keeps the margins, but for the dialog's rounding to whole millimetres.
+				Answer("Page Setup", f => ((Button)f.Controls.Find("button_ok", true)[0]).PerformClick());
+				control.ShowPageSettings();
+				Assert.InRange(m_report.PageSettings.Margins.Left, before.Left - 3, before.Left);
+				Assert.InRange(m_report.PageSettings.Margins.Top, before.Top - 3, before.Top);
+
+				// 40 mm is 1.57 inches.
+				Answer("Page Setup", f =>
+				{
+					f.Controls.Find("textbox_left", true)[0].Text = "40";
+					f.Controls.Find("textbox_right", true)[0].Text = "40";
+					((Button)f.Controls.Find("button_ok", true)[0]).PerformClick();
+				});
+				control.ShowPageSettings();
+			}
+			finally
+			{
+				System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+				culture.ClearCachedData();
+			}
 
 			Assert.Equal(157, m_report.PageSettings.Margins.Left);
 			Assert.True(m_report.iWidth < iWidth, m_report.iWidth + " < " + iWidth);

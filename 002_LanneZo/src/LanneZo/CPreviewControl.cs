@@ -94,7 +94,7 @@ namespace LanneZo
 			this.lblZoom = new System.Windows.Forms.Label();
 			this.udZoom = new System.Windows.Forms.NumericUpDown();
 			this.lblPercent = new System.Windows.Forms.Label();
-			this.printPreviewControl = new System.Windows.Forms.PrintPreviewControl();
+			this.printPreviewControl = new CPrintPreviewControl();
 			this.lblOf = new System.Windows.Forms.Label();
 			this.lblMaxPage = new System.Windows.Forms.Label();
 			this.cbZoomAuto = new System.Windows.Forms.CheckBox();
@@ -357,6 +357,18 @@ namespace LanneZo
 					lblMaxPage.Text = m_printDocument.iMaxPage.ToString();
 					m_bFirst = false;
 				}
+			}
+		}
+		/// <summary>
+		/// A paint while its document begins a print would start a second one under Mono, which
+		/// CPrintDocument cancels; the preview would then keep no page images and fail to paint.
+		/// </summary>
+		private class CPrintPreviewControl : PrintPreviewControl
+		{
+			protected override void OnPaint(PaintEventArgs e)
+			{
+				if (!((CPrintDocument)Document).bBeginPrint)
+					base.OnPaint(e);
 			}
 		}
 		private void Control_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)

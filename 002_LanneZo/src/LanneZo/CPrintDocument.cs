@@ -88,9 +88,10 @@ namespace LanneZo
 		/// <summary>
 		/// Mono's PrintPreviewControl prints again from each repaint until it has its pages, and a
 		/// dialog shown while the print begins (a script's prompt, a compile error) repaints it, so
-		/// a print started meanwhile is cancelled.
+		/// a print started meanwhile is cancelled. CPreviewControl does not paint meanwhile.
 		/// </summary>
 		private bool m_bBeginPrint = false;
+		public	bool							bBeginPrint			{ get { return m_bBeginPrint; } }
 		protected override void OnBeginPrint(PrintEventArgs e)
 		{
 			if (m_bBeginPrint)

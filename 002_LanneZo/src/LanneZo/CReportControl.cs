@@ -872,32 +872,18 @@ namespace LanneZo
 			//	Save the current print margin settings in case the user cancels the dialog
 			Margins PrevMargins = (Margins)m_report.PageSettings.Margins.Clone();
 
-			//	If in metric mode, shif print margins by 2.54 for display to user
-			//	We store margins internally in inches
-			if(System.Globalization.RegionInfo.CurrentRegion.IsMetric)
-			{
-				// Margins are held in hundredths of an inch and the page setup dialog shows them
-				// in metric units, so each value is scaled by 2.54 before display. A left margin
-				// of 100 (one inch) becomes 254. The int cast truncates, so 33 becomes 83 rather
-				// than 83.82.
-				m_report.PageSettings.Margins.Left = (int)(m_report.PageSettings.Margins.Left * 2.54);
-				m_report.PageSettings.Margins.Right = (int)(m_report.PageSettings.Margins.Right * 2.54);
-				m_report.PageSettings.Margins.Top = (int)(m_report.PageSettings.Margins.Top * 2.54);
-				m_report.PageSettings.Margins.Bottom = (int)(m_report.PageSettings.Margins.Bottom * 2.54);
-			}
-
 			//	Show the page setup dialog
 			PageSetupDialog PageDlg = new PageSetupDialog();
 			PageDlg.PageSettings = m_report.PageSettings;
 			PageDlg.PrinterSettings = m_report.PageSettings.PrinterSettings;
+			//	Margins are held in hundredths of an inch; in a metric region the dialog shows them in
+			//	millimetres and converts them both ways (Mono's dialog always does).
+			PageDlg.EnableMetric = true;
 
 			//	If user cancelled, restore the original margins
 			if( PageDlg.ShowDialog( this ) != System.Windows.Forms.DialogResult.OK )
 			{
-				// On cancel, the margins scaled for display are replaced by the saved clone. In a
-				// non-metric region nothing was scaled, so the margins stay as they are.
-				if(System.Globalization.RegionInfo.CurrentRegion.IsMetric)
-					m_report.PageSettings.Margins = PrevMargins;
+				m_report.PageSettings.Margins = PrevMargins;
 			}
 
 			//	Otherwise adjust to the new page settings
