@@ -338,12 +338,27 @@ namespace Tests
 		{
 			m_report.sectionDetail.Controls.Add(Data(m_report.sectionDetail, "City"));
 			AddCSharp("\t\tpublic int Broken( Hashtable htData, ReportProperties props ) { return ; }\r\n");
-			bool bMessage = false;
-			Answer("Error", f => { bMessage = true; f.DialogResult = DialogResult.OK; });
+			// The VB algorithms compiled by an earlier print, as after a first preview.
+			Assert.True(m_report.VBasicAlgorithms.Compile(false));
+			int iMessages = 0;
+			Timer timer = new Timer();
+			timer.Interval = 100;
+			timer.Tick += delegate
+			{
+				foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Text == "Error" && f.DialogResult == DialogResult.None).ToArray())
+				{
+					iMessages++;
+					f.DialogResult = DialogResult.OK;
+				}
+			};
+			timer.Start();
 
-			PreviewPageInfo[] pages = PreviewPages();
+			PreviewPageInfo[] pages;
+			try { pages = PreviewPages(); }
+			finally { timer.Dispose(); }
 
-			Assert.True(bMessage);
+			// The compile failure's message only.
+			Assert.Equal(1, iMessages);
 			Bitmap page = (Bitmap)pages.Single().Image;
 			for (int x = 0 ; x < page.Width ; x += 4)
 				for (int y = 0 ; y < page.Height ; y += 4)

@@ -383,7 +383,9 @@ namespace LanneZo
 		}
 		private void InvokeOnEndPrint(CAlgorithms algorithms, PrintEventArgs e)
 		{
-			if (!algorithms.IsCompiled)
+			// Only an instance made for this print: after a failed compile the other language's
+			// algorithms may be compiled still, from an earlier print, with no instance.
+			if (!algorithms.IsInstantiated)
 				return;
 
 			//	prepare the arguments to pass to OnEndPrint()
@@ -412,7 +414,7 @@ namespace LanneZo
 		}
 		private void InvokeDispose(CAlgorithms algorithms)
 		{
-			if (!algorithms.IsCompiled)
+			if (!algorithms.IsInstantiated)
 				return;
 
 			//	the algorithm's arguments

@@ -61,6 +61,14 @@ namespace LanneZo
 			}
 		}
 
+		public bool IsInstantiated
+		{
+			get
+			{
+				return m_oClass != null;
+			}
+		}
+
 		// Internal variables
 
 		protected string m_sCode = "";
