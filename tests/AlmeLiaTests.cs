@@ -165,27 +165,25 @@ namespace Tests
 			Exception thrown = null;
 			System.Threading.ThreadExceptionEventHandler handler = (s, e) => thrown = e.Exception;
 			Application.ThreadException += handler;
-			try
+			using (Form form = new Form())
 			{
-				using (Form form = new Form())
-				{
-					CReportControl control = new CReportControl();
-					control.Size = new Size(700, 500);
-					form.Controls.Add(control);
-					control.ViewState = CReportControl.EState.Preview;
-					control.SetReport(report);
-					preview = control.Controls.OfType<CPreviewControl>().Single().Controls.OfType<PrintPreviewControl>().Single();
-					form.Show();
-					CPrintDocument document = (CPrintDocument)preview.Document;
-					Stopwatch watch = Stopwatch.StartNew();
-					while (!document.bMaxPageSet && watch.Elapsed.TotalSeconds < 180)
-						Application.DoEvents();
-					preview.Refresh();
-					Assert.NotEmpty((Array)typeof(PrintPreviewControl).GetField("image_cache", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(preview));
-				}
+				CReportControl control = new CReportControl();
+				control.Size = new Size(700, 500);
+				form.Controls.Add(control);
+				control.ViewState = CReportControl.EState.Preview;
+				control.SetReport(report);
+				preview = control.Controls.OfType<CPreviewControl>().Single().Controls.OfType<PrintPreviewControl>().Single();
+				form.Show();
+				CPrintDocument document = (CPrintDocument)preview.Document;
+				Stopwatch watch = Stopwatch.StartNew();
+				while (!document.bMaxPageSet && watch.Elapsed.TotalSeconds < 180)
+					Application.DoEvents();
+				preview.Refresh();
 			}
-			finally { Application.ThreadException -= handler; }
+			Application.ThreadException -= handler;
 			Assert.Null(thrown);
+			// The preview got its page images.
+			Assert.NotEmpty((Array)typeof(PrintPreviewControl).GetField("image_cache", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(preview));
 			// Bob's two orders only.
 			Assert.Equal(new[] { "5", "7" }, drawn.Cast<string>().ToArray());
 		}
