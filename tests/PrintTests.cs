@@ -164,15 +164,63 @@ namespace Tests
 				control.ViewState = CReportControl.EState.Preview;
 				control.SetReport(m_report);
 				form.Show();
-				// Mono's PrintPreviewControl raises no Paint event, so CPreviewControl's page count
-				// label stays empty; the document it previews tells the count.
-				CPrintDocument document = (CPrintDocument)control.Controls.OfType<CPreviewControl>().Single().Controls.OfType<PrintPreviewControl>().Single().Document;
+				CPreviewControl preview = control.Controls.OfType<CPreviewControl>().Single();
+				CPrintDocument document = (CPrintDocument)preview.Controls.OfType<PrintPreviewControl>().Single().Document;
 				Stopwatch watch = Stopwatch.StartNew();
 				while (!document.bMaxPageSet && watch.Elapsed.TotalSeconds < 180)
 					Application.DoEvents();
-				Assert.Equal(1, document.iMaxPage);
+				// "Page 1 of 1", and the page spin box stops at 1.
+				Assert.Equal("1", preview.Controls["lblMaxPage"].Text);
+				Assert.Equal(1, ((NumericUpDown)preview.Controls["udPage"]).Maximum);
 			}
 			Assert.Equal(expected, m_drawn);
+		}
+
+		[Fact]
+		public void Preview_AFailingFormatAlgorithmIsReportedOnceThoughThePreviewRepaintsMeanwhile()
+		{
+			AddCSharp("\t\tpublic void Fail( Hashtable htData, ReportProperties props, CFormatControl format )\r\n" +
+				"\t\t{\r\n\t\t\tif( format.sText == \"York\" ) throw new Exception( \"no York\" );\r\n\t\t}\r\n");
+			CData d = Data(m_report.sectionDetail, "City");
+			d.sFormatAlgorithm = "Fail";
+			m_report.sectionDetail.Controls.Add(d);
+
+			using (Form form = new Form())
+			{
+				CReportControl control = new CReportControl();
+				control.Size = new Size(700, 500);
+				form.Controls.Add(control);
+				control.ViewState = CReportControl.EState.Preview;
+				control.SetReport(m_report);
+				PrintPreviewControl preview = control.Controls.OfType<CPreviewControl>().Single().Controls.OfType<PrintPreviewControl>().Single();
+				// The algorithm's message, then Mono's preview's own; the preview is repainted while
+				// the first is up, as when a window moves over it.
+				int iAlgorithmErrors = 0;
+				bool bPreviewError = false;
+				Timer timer = new Timer();
+				timer.Interval = 100;
+				timer.Tick += delegate
+				{
+					foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Text == "Error" && f.DialogResult == DialogResult.None).ToArray())
+					{
+						if (!((string)f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(f)).StartsWith("Error in algorithm"))
+							bPreviewError = true;
+						else if (iAlgorithmErrors++ == 0)
+							preview.Invalidate();
+						f.DialogResult = DialogResult.OK;
+					}
+				};
+				timer.Start();
+				form.Show();
+				Stopwatch watch = Stopwatch.StartNew();
+				try
+				{
+					while (!bPreviewError && watch.Elapsed.TotalSeconds < 180)
+						Application.DoEvents();
+				}
+				finally { timer.Dispose(); }
+				Assert.Equal(1, iAlgorithmErrors);
+			}
 		}
 
 		[Fact]

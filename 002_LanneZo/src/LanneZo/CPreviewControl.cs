@@ -360,15 +360,22 @@ namespace LanneZo
 			}
 		}
 		/// <summary>
-		/// A paint while its document begins a print would start a second one under Mono, which
-		/// CPrintDocument cancels; the preview would then keep no page images and fail to paint.
+		/// Mono's PrintPreviewControl prints its document from OnPaint until it has its pages, so a
+		/// paint that a dialog shown meanwhile causes (a script's prompt, an algorithm's error)
+		/// would start another print: it is skipped. Mono raises no Paint event, so the page count
+		/// is set after each paint here.
 		/// </summary>
 		private class CPrintPreviewControl : PrintPreviewControl
 		{
+			private bool m_bPainting = false;
 			protected override void OnPaint(PaintEventArgs e)
 			{
-				if (!((CPrintDocument)Document).bBeginPrint)
-					base.OnPaint(e);
+				if (m_bPainting)
+					return;
+				m_bPainting = true;
+				try { base.OnPaint(e); }
+				finally { m_bPainting = false; }
+				((CPreviewControl)Parent).printPreviewControl_Paint(this, e);
 			}
 		}
 		private void Control_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)

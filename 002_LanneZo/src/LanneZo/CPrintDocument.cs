@@ -86,30 +86,11 @@ namespace LanneZo
 		}
 
 		/// <summary>
-		/// Mono's PrintPreviewControl prints again from each repaint until it has its pages, and a
-		/// dialog shown while the print begins (a script's prompt, a compile error) repaints it, so
-		/// a print started meanwhile is cancelled. CPreviewControl does not paint meanwhile.
-		/// </summary>
-		private bool m_bBeginPrint = false;
-		public	bool							bBeginPrint			{ get { return m_bBeginPrint; } }
-		protected override void OnBeginPrint(PrintEventArgs e)
-		{
-			if (m_bBeginPrint)
-			{
-				e.Cancel = true;
-				return;
-			}
-			m_bBeginPrint = true;
-			try { BeginPrint(e); }
-			finally { m_bBeginPrint = false; }
-		}
-
-		/// <summary>
 		/// Scripts are compiled and instantiated before the query opens, so a compile failure stops
 		/// the print without touching the database. OnSetConnection runs first so scripts can
 		/// adjust the connection, or cancel, before any data is read.
 		/// </summary>
-		private void BeginPrint(PrintEventArgs e)
+		protected override void OnBeginPrint(PrintEventArgs e)
 		{
 			base.OnBeginPrint(e);
 
