@@ -129,6 +129,17 @@ namespace Tests
 			timer.Start();
 		}
 
+		/// <summary>The report in a CReportControl's preview on form, as View > Preview shows it.</summary>
+		private CPreviewControl Preview(Form form)
+		{
+			CReportControl control = new CReportControl();
+			control.Size = new Size(700, 500);
+			form.Controls.Add(control);
+			control.ViewState = CReportControl.EState.Preview;
+			control.SetReport(m_report);
+			return control.Controls.OfType<CPreviewControl>().Single();
+		}
+
 		[Fact]
 		public void Preview_DrawsDetailRowsAGroupHeaderPerGroupAndEachGroupsAggregates()
 		{
@@ -158,13 +169,8 @@ namespace Tests
 
 			using (Form form = new Form())
 			{
-				CReportControl control = new CReportControl();
-				control.Size = new Size(700, 500);
-				form.Controls.Add(control);
-				control.ViewState = CReportControl.EState.Preview;
-				control.SetReport(m_report);
+				CPreviewControl preview = Preview(form);
 				form.Show();
-				CPreviewControl preview = control.Controls.OfType<CPreviewControl>().Single();
 				CPrintDocument document = (CPrintDocument)preview.Controls.OfType<PrintPreviewControl>().Single().Document;
 				Stopwatch watch = Stopwatch.StartNew();
 				while (!document.bMaxPageSet && watch.Elapsed.TotalSeconds < 180)
@@ -187,12 +193,7 @@ namespace Tests
 
 			using (Form form = new Form())
 			{
-				CReportControl control = new CReportControl();
-				control.Size = new Size(700, 500);
-				form.Controls.Add(control);
-				control.ViewState = CReportControl.EState.Preview;
-				control.SetReport(m_report);
-				PrintPreviewControl preview = control.Controls.OfType<CPreviewControl>().Single().Controls.OfType<PrintPreviewControl>().Single();
+				PrintPreviewControl preview = Preview(form).Controls.OfType<PrintPreviewControl>().Single();
 				// The algorithm's message, then Mono's preview's own; the preview is repainted while
 				// the first is up, as when a window moves over it.
 				int iAlgorithmErrors = 0;
