@@ -100,7 +100,8 @@ namespace MetadataViewer
                 return;
             }
 
-            LoadFromFile(args[1]);
+            // A file that fails to load starts a new report instead.
+            if (!LoadFromFile(args[1])) OnFileNew();
         }
 
         /// <summary>
@@ -708,10 +709,11 @@ namespace MetadataViewer
         {
             try
             {
-                // The report is created on first use, so a file can be opened at start-up before
-                // any report exists.
-                if (Global.Report == null) Global.Report = new LanneZo.Report.CReport();
-                Global.Report.LoadFromFile(filename);
+                // The file loads into a new report, which replaces the open one only after a
+                // successful load, so a failed load leaves the open report as it was.
+                LanneZo.Report.CReport Report = new LanneZo.Report.CReport();
+                Report.LoadFromFile(filename);
+                Global.Report = Report;
 
                 // Only reached when loading succeeded, so a failed file never joins the recent
                 // list and the file name, title and baseline keep their old values.
@@ -835,6 +837,8 @@ namespace MetadataViewer
             }
             catch (Exception g)
             {
+                // The ReadOnly bit cleared above is put back after a failed write too.
+                if (ChangeAttributes) System.IO.File.SetAttributes(saveFileDialog.FileName, System.IO.File.GetAttributes(saveFileDialog.FileName) | System.IO.FileAttributes.ReadOnly);
                 System.Windows.Forms.MessageBox.Show(
                     g.ToString(),
                     "Failed to save report",

@@ -238,9 +238,9 @@ namespace NorvavanReporter
 			}
 			
 			//
-			// open file
+			// open file; a file that fails to load starts a new report instead
 			//
-			this.LoadFromFile(Args[1]);
+			if (!this.LoadFromFile(Args[1])) this.OnFileNew();
 		}
 		
 		/// <summary>
@@ -1387,10 +1387,11 @@ namespace NorvavanReporter
 		{
 			try
 			{
-				// The existing report object is reused; one is created only when there is none
-				// yet.
-				if (Global.Report == null) Global.Report = new LanneZo.Report.CReport();
-				Global.Report.LoadFromFile(filename);
+				// The file loads into a new report object, which replaces the open report only
+				// after a successful load; a failed load leaves the open report as it was.
+				LanneZo.Report.CReport Report = new LanneZo.Report.CReport();
+				Report.LoadFromFile(filename);
+				Global.Report = Report;
 				
 				// The file is added to the recent list only after a successful load. A failed
 				// recent-file click removes its entry in OnRecentFileClick.
@@ -1436,8 +1437,8 @@ namespace NorvavanReporter
 			}
 			
 			// A read-only target is sent to Save As, so the user picks another name or confirms
-			// overwriting it there.
-			FileAttributes fa = File.GetAttributes(this.ReportFileName);
+			// overwriting it there. A file that is gone is written anew, or its error shown, below.
+			FileAttributes fa = File.Exists(this.ReportFileName) ? File.GetAttributes(this.ReportFileName) : FileAttributes.Normal;
 			if ((fa & FileAttributes.ReadOnly) > 0)
 			{
 				return this.OnFileSaveAs();
@@ -1497,6 +1498,8 @@ namespace NorvavanReporter
 			}
 			catch (Exception ex)
 			{
+				// The read-only flag cleared above is put back after a failed write too.
+				if (ReadOnly) File.SetAttributes(dlg.FileName, File.GetAttributes(dlg.FileName) | FileAttributes.ReadOnly);
 				MessageBox.Show(ex.ToString(), "Failed to save report", MessageBoxButtons.OK, MessageBoxIcon.Warning);
 				return DialogResult.Cancel;
 			}
