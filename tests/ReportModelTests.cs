@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
+using System.Windows.Forms;
 using LanneZo;
 using LanneZo.Controls;
 using LanneZo.Metadata;
@@ -86,10 +88,15 @@ namespace Tests
 			CReport r = Report(Jet);
 			// A resolution of the printer's own list, as a report set up by the user has.
 			r.PageSettings.PrinterResolution = r.PageSettings.PrinterSettings.PrinterResolutions[0];
+			// A column whose 64-bit length and property id pass the 32-bit range.
+			r.metadata.GetColumn("Customers", "Name").MaxLength = 5000000000;
+			r.metadata.GetColumn("Customers", "Name").ColumnPropID = ulong.MaxValue;
 			string file = Path.GetTempFileName();
 			r.SaveToFile(file);
 			CReport loaded = new CReport();
-			loaded.LoadFromFile(file);
+			int nBoxes;
+			Assert.Null(Load(loaded, file, out nBoxes));
+			Assert.Equal(0, nBoxes);
 			Assert.True(r.ValueEquals(loaded));
 			Assert.Equal(r.sql, loaded.sql);
 
@@ -110,6 +117,76 @@ namespace Tests
 			loaded.LoadFromFile(file);
 			Assert.True(r.ValueEquals(loaded));
 			File.Delete(file);
+		}
+
+		[Fact]
+		public void DamagedReportFileIsRefused()
+		{
+			Licence.Grant();
+			CReport r = Report(Jet);
+			string file = Path.GetTempFileName();
+			// A column without its length, a table's column list without its items, a font
+			// without its size: the load fails on the missing entry, after one message box.
+			foreach (object[] drop in new[] { new object[] { typeof(ColumnInfo), "MaxLength" }, new object[] { typeof(ColumnInfoCollection), "CollectionBaseInnerList" }, new object[] { typeof(CFont), "Size" } })
+			{
+				SurrogateSelector selector = new SurrogateSelector();
+				selector.AddSurrogate((Type)drop[0], new StreamingContext(StreamingContextStates.All), new Without((string)drop[1]));
+				using (Stream s = File.Create(file))
+				{
+					new BinaryFormatter().Serialize(s, Activator.CreateInstance(typeof(CReport).Assembly.GetType("LanneZo.Report.ReportHeader")));
+					new BinaryFormatter { SurrogateSelector = selector }.Serialize(s, r);
+				}
+				int nBoxes;
+				Exception e = Load(new CReport(), file, out nBoxes);
+				Assert.True(e != null && e.GetBaseException() is SerializationException, drop[0] + ": " + e);
+				Assert.Equal(1, nBoxes);
+			}
+			File.Delete(file);
+		}
+
+		/// <summary>
+		/// Loads the file into r while a timer presses OK on each message box; returns what the
+		/// load threw, and the number of boxes.
+		/// </summary>
+		static Exception Load(CReport r, string file, out int nBoxes)
+		{
+			int n = 0;
+			Form answered = null;
+			Timer timer = new Timer();
+			timer.Interval = 50;
+			timer.Tick += delegate
+			{
+				foreach (Form f in Application.OpenForms)
+					if (f.GetType().Name == "MessageBoxForm" && f.Visible && f != answered)
+					{
+						answered = f;
+						n++;
+						foreach (Control c in f.Controls) if (c.Text == "OK") ((Button)c).PerformClick();
+						break;
+					}
+			};
+			timer.Start();
+			Exception e = Record.Exception(() => r.LoadFromFile(file));
+			timer.Dispose();
+			nBoxes = n;
+			return e;
+		}
+
+		/// <summary>
+		/// Writes an object as it writes itself, less one entry.
+		/// </summary>
+		class Without : ISerializationSurrogate
+		{
+			string m_sName;
+			public Without(string sName) { m_sName = sName; }
+			public void GetObjectData(object obj, SerializationInfo info, StreamingContext context)
+			{
+				SerializationInfo all = new SerializationInfo(obj.GetType(), new FormatterConverter());
+				((ISerializable)obj).GetObjectData(all, context);
+				foreach (SerializationEntry entry in all)
+					if (entry.Name != m_sName) info.AddValue(entry.Name, entry.Value, entry.ObjectType);
+			}
+			public object SetObjectData(object obj, SerializationInfo info, StreamingContext context, ISurrogateSelector selector) { throw new NotSupportedException(); }
 		}
 
 		class OlderLanneZo : System.Runtime.Serialization.SerializationBinder

@@ -179,6 +179,7 @@ namespace LanneZo
 			catch (Exception	e)
 			{
 				MessageBox.Show(e.ToString());
+				throw;
 			}
 		}
 
@@ -275,7 +276,7 @@ namespace LanneZo
 			{
 				Font	o = m_Font;
 				m_Font = new Font(Family, value, Style);
-				// Font.Dispose() acts funny after a similar operation in Name.set
+				o.Dispose();
 			}
 		}
 

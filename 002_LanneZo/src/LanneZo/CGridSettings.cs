@@ -115,6 +115,7 @@ namespace LanneZo
 			catch (Exception	e)
 			{
 				MessageBox.Show(e.ToString());
+				throw;
 			}
 		}
 

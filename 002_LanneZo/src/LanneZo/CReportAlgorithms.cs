@@ -154,6 +154,7 @@ namespace LanneZo
 			catch( Exception e )
 			{
 				MessageBox.Show(e.ToString());
+				throw;
 			}
 		}
 		// Called to replace all instances of CReportProperties with
@@ -715,6 +716,7 @@ namespace LanneZo
 			catch( Exception e )
 			{
 				MessageBox.Show(e.ToString());
+				throw;
 			}
 		}
 		// Called to InsertNamespaces

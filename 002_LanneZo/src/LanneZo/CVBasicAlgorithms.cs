@@ -334,6 +334,7 @@ namespace LanneZo
 			catch ( Exception e )
 			{
 				MessageBox.Show( e.ToString() );
+				throw;
 			}
 		}
 

@@ -62,7 +62,7 @@ public class CRealTreeNode : CTreeNode, ISerializable
 			m_next = (CRealTreeNode)info.GetValue("Next", typeof(CRealTreeNode));
 			m_child = (CRealTreeNode)info.GetValue("Child", typeof(CRealTreeNode));
 		} 
-		catch (Exception e) { System.Windows.Forms.MessageBox.Show(e.ToString()); }
+		catch (Exception e) { System.Windows.Forms.MessageBox.Show(e.ToString()); throw; }
 	}
 
 	//protection vars
@@ -367,7 +367,7 @@ public class CRootRealTreeNode : CRealTreeNode, ISerializable
 			int rev = info.GetInt32("RootRealTreeNodeVersion");
 			m_tree = (CTree)info.GetValue("Tree", typeof(CTree));
 		} 
-		catch (Exception e) { System.Windows.Forms.MessageBox.Show(e.ToString()); }
+		catch (Exception e) { System.Windows.Forms.MessageBox.Show(e.ToString()); throw; }
 	}
 
 }

@@ -51,14 +51,15 @@ namespace Tree
 		{
 			try
 			{
-				// The version is read but not compared. On any error the message is shown and
-				// m_root stays null.
+				// The version is read but not compared. On any error the message is shown and the
+				// load fails.
 				int iVersion = info.GetInt32("TreeVersion");
 				m_root = (CRootRealTreeNode)info.GetValue("Root", typeof(CRootRealTreeNode));
 			}
 			catch(Exception e)
 			{
 				MessageBox.Show(e.ToString());
+				throw;
 			}
 		}
 

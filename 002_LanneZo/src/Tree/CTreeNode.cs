@@ -103,13 +103,14 @@ namespace Tree
 		{
 			try
 			{
-				// On any error the message is shown and data stays null.
+				// On any error the message is shown and the load fails.
 				int iVersion = info.GetInt32("TreeNodeVersion");
 				m_data = info.GetValue("Data", typeof(object));
 			}
 			catch(Exception e)
 			{
 				MessageBox.Show(e.ToString());
+				throw;
 			}
 		}
 	}

@@ -92,6 +92,7 @@ namespace LanneZo.Controls
 			catch(Exception e)
 			{
 				MessageBox.Show(e.ToString());
+				throw;
 			}
 		}
 

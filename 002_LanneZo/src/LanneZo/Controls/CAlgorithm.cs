@@ -72,6 +72,7 @@ namespace LanneZo.Controls
 			catch(Exception e)
 			{
 				MessageBox.Show(e.ToString());
+				throw;
 			}
 		}
 

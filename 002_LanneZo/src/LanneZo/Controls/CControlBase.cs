@@ -104,6 +104,7 @@ namespace LanneZo.Controls
 			catch(Exception e)
 			{
 				MessageBox.Show(e.ToString());
+				throw;
 			}
 		}
 

@@ -106,6 +106,7 @@ namespace LanneZo.Controls
 			catch(Exception e)
 			{
 				MessageBox.Show(e.ToString());
+				throw;
 			}
 		}
 

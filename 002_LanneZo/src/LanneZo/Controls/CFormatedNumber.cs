@@ -64,6 +64,7 @@ namespace LanneZo.Controls
 			catch(Exception e)
 			{
 				MessageBox.Show(e.ToString());
+				throw;
 			}
 		}
 

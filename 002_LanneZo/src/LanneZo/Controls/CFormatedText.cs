@@ -138,9 +138,9 @@ namespace LanneZo.Controls
 			}
 			catch(Exception e)
 			{
-				// Any load error is shown and then ignored, leaving whichever fields were already
-				// read.
+				// Any load error is shown, and the load fails.
 				MessageBox.Show(e.ToString());
+				throw;
 			}
 		}
 

@@ -75,9 +75,9 @@ namespace LanneZo.Controls
 			}
 			catch(Exception e)
 			{
-				// A missing key is reported to the user, and the label keeps whatever was read
-				// before the failure.
+				// A missing key is reported to the user, and the load fails.
 				MessageBox.Show(e.ToString());
+				throw;
 			}
 		}
 	}

@@ -317,8 +317,7 @@ namespace LanneZo.Metadata
 
 		/// <summary>
 		/// Deserialization constructor that the formatter calls. Any exception is shown in a
-		/// message box and swallowed, so the object comes back partly filled: fields after the
-		/// failure keep their defaults, and DataType keeps 3.
+		/// message box and rethrown, so the load fails rather than keep a partly filled column.
 		/// </summary>
 		public ColumnInfo( System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context )
 		{
@@ -332,19 +331,19 @@ namespace LanneZo.Metadata
 				TableName = info.GetString( "TableName" );
 				ColumnName = info.GetString( "ColumnName" );
 				guidColumn = ( System.Guid ) info.GetValue( "guidColumn", typeof( System.Guid ) );
-				ColumnPropID = info.GetUInt32( "ColumnPropID" );
-				OrdinalPosition = info.GetUInt32( "OrdinalPosition" );
+				ColumnPropID = info.GetUInt64( "ColumnPropID" );
+				OrdinalPosition = info.GetUInt64( "OrdinalPosition" );
 				ColumnHasDefault = info.GetBoolean( "ColumnHasDefault" );
 				ColumnDefault = info.GetString( "ColumnDefault" );
-				ColumnFlags = info.GetUInt32( "ColumnFlags" );
+				ColumnFlags = info.GetUInt64( "ColumnFlags" );
 				IsNullable = info.GetBoolean( "IsNullable" );
 				DataType = info.GetUInt16( "DataType" );
 				guidType = ( System.Guid ) info.GetValue( "guidType", typeof( System.Guid ) );
-				MaxLength = info.GetUInt32( "MaxLength" );
-				OctetLength = info.GetUInt32( "OctetLength" );
+				MaxLength = info.GetUInt64( "MaxLength" );
+				OctetLength = info.GetUInt64( "OctetLength" );
 				NumericPrecision = info.GetUInt16( "NumericPrecision" );
 				NumericScale = info.GetInt16( "NumericScale" );
-				DateTimePrecision = info.GetUInt32( "DateTimePrecision" );
+				DateTimePrecision = info.GetUInt64( "DateTimePrecision" );
 				CharSetCatalog = info.GetString( "CharSetCatalog" );
 				CharSetSchema = info.GetString( "CharSetSchema" );
 				CharSetName = info.GetString( "CharSetName" );
@@ -359,6 +358,7 @@ namespace LanneZo.Metadata
 			catch( Exception ex )
 			{
 				MessageBox.Show( ex.ToString() );
+				throw;
 			}
 		}
 		#endregion ISerializable Members

@@ -114,6 +114,7 @@ namespace LanneZo.Metadata
 			catch (Exception Exc)
 			{
 				MessageBox.Show(Exc.ToString());
+				throw;
 
 			}
 			return;

@@ -172,8 +172,7 @@ namespace LanneZo.Metadata
 		}
 
 		/// <summary>
-		/// Any exception is shown in a message box and swallowed, so the object can come back with
-		/// only the fields read before the failure.
+		/// Any exception is shown in a message box and rethrown, so the load fails.
 		/// </summary>
 		public ForeignKeyInfo( System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context )
 		{
@@ -185,20 +184,21 @@ namespace LanneZo.Metadata
 				PKTableName = info.GetString( "PKTableName" );
 				PKColumnName = info.GetString( "PKColumnName" );
 				guidPKColumn = ( System.Guid ) info.GetValue( "guidPKColumn", typeof( System.Guid ) );
-				PKColumnPropID = info.GetUInt32( "PKColumnPropID" );
+				PKColumnPropID = info.GetUInt64( "PKColumnPropID" );
 				FKTableCatalog = info.GetString( "FKTableCatalog" );
 				FKTableSchema = info.GetString( "FKTableSchema" );
 				FKTableName = info.GetString( "FKTableName" );
 				FKColumnName = info.GetString( "FKColumnName" );
 				guidFKColumn = ( System.Guid ) info.GetValue( "guidFKColumn", typeof( System.Guid ) );
-				FKColumnPropID = info.GetUInt32( "FKColumnPropID" );
-				Ordinal = info.GetUInt32( "Ordinal" );
+				FKColumnPropID = info.GetUInt64( "FKColumnPropID" );
+				Ordinal = info.GetUInt64( "Ordinal" );
 				UpdateRule = info.GetString( "UpdateRule" );
 				DeleteRule = info.GetString( "DeleteRule" );
 			}
 			catch( Exception ex )
 			{
 				MessageBox.Show( ex.ToString() );
+				throw;
 			}
 		}
 		#endregion ISerializable Members

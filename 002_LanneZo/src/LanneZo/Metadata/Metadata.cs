@@ -89,8 +89,7 @@ namespace LanneZo.Metadata
 		}
 
 		/// <summary>
-		/// Any read error is shown to the user and swallowed, so the object can be left with an
-		/// empty or null table dictionary instead of failing to load.
+		/// Any read error is shown to the user and rethrown, so the load fails.
 		/// </summary>
 		public CMetadata(SerializationInfo info, StreamingContext context)
 		{
@@ -113,6 +112,7 @@ namespace LanneZo.Metadata
 			catch(Exception e)
 			{
 				MessageBox.Show(e.ToString());
+				throw;
 			}
 		}
 
@@ -866,6 +866,7 @@ namespace LanneZo.Metadata
 			catch(Exception e)
 			{
 				MessageBox.Show(e.ToString());
+				throw;
 			}
 		}
 		#endregion
@@ -1064,6 +1065,7 @@ namespace LanneZo.Metadata
 			catch(Exception e)
 			{
 				MessageBox.Show(e.ToString());
+				throw;
 			}
 		}
 

@@ -120,8 +120,7 @@ namespace LanneZo.Metadata
 		}
 
 		/// <summary>
-		/// Any failure is shown in a message box and swallowed, leaving the later fields at their
-		/// defaults.
+		/// Any failure is shown in a message box and rethrown, so the load fails.
 		/// </summary>
 		public PrimaryKeyInfo( System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context )
 		{
@@ -133,12 +132,13 @@ namespace LanneZo.Metadata
 				TableName = info.GetString( "TableName" );
 				ColumnName = info.GetString( "ColumnName" );
 				guidColumn = ( System.Guid ) info.GetValue( "guidColumn", typeof( System.Guid ) );
-				ColumnPropID = info.GetUInt32( "ColumnPropID" );
-				Ordinal = info.GetUInt32( "Ordinal" );
+				ColumnPropID = info.GetUInt64( "ColumnPropID" );
+				Ordinal = info.GetUInt64( "Ordinal" );
 			}
 			catch( Exception ex )
 			{
 				MessageBox.Show( ex.ToString() );
+				throw;
 			}
 		}
 		#endregion ISerializable Members

@@ -112,6 +112,7 @@ namespace LanneZo.Metadata
 			catch (Exception Exc)
 			{
 				MessageBox.Show(Exc.ToString());
+				throw;
 			}
 			return;
 		}

@@ -88,6 +88,7 @@ namespace LanneZo.Report
 		    catch (Exception e)
 		    {
 		        MessageBox.Show(e.ToString());
+		        throw;
 		    }
 		}
 		#endregion

@@ -497,6 +497,7 @@ namespace LanneZo.Report
 			catch(Exception ex)
 			{
 				MessageBox.Show(ex.ToString());
+				throw;
 			}
 		}
 
@@ -600,13 +601,18 @@ namespace LanneZo.Report
 			Stream stream = File.Open(filename, FileMode.Create);
 			BinaryFormatter bf = new BinaryFormatter();
 
-			// Save the ReportHeader.
-			bf.Serialize(stream, new ReportHeader());
+			try
+			{
+				// Save the ReportHeader.
+				bf.Serialize(stream, new ReportHeader());
 
-			// Save the CReport object.
-			bf.Serialize(stream, this);
-
-			stream.Close();
+				// Save the CReport object.
+				bf.Serialize(stream, this);
+			}
+			finally
+			{
+				stream.Close();
+			}
 		}
 
 		public void LoadFromFile(string filename)

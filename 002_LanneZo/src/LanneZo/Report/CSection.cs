@@ -122,6 +122,7 @@ namespace LanneZo.Report
 		    catch (Exception e)
 		    {
 		        MessageBox.Show(e.ToString());
+		        throw;
 		    }
 		}
 
@@ -384,6 +385,7 @@ namespace LanneZo.Report
 		    catch (Exception e)
 		    {
 		        MessageBox.Show(e.ToString());
+		        throw;
 		    }
 		}
 
@@ -596,6 +598,7 @@ namespace LanneZo.Report
 		    catch (Exception e)
 		    {
 		        MessageBox.Show(e.ToString());
+		        throw;
 		    }
 		}
 		#endregion
@@ -691,6 +694,7 @@ namespace LanneZo.Report
 		    catch (Exception e)
 		    {
 		        MessageBox.Show(e.ToString());
+		        throw;
 		    }
 		}
 

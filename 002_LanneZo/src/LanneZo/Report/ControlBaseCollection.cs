@@ -45,6 +45,7 @@ namespace LanneZo.Report
 			catch ( Exception e )
 			{
 				MessageBox.Show( e.ToString() );
+				throw;
 			}
 		}
 

@@ -50,6 +50,7 @@ namespace LanneZo.Report
 			catch ( Exception e )
 			{
 				MessageBox.Show( e.ToString() );
+				throw;
 			}
 		}
 

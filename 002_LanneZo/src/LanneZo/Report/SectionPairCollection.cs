@@ -62,6 +62,7 @@ namespace LanneZo.Report
 			catch ( Exception e )
 			{
 				MessageBox.Show( e.ToString() );
+				throw;
 			}
 		}
 

@@ -108,7 +108,7 @@ namespace LanneZo.Where
 					m_Mode		= (EMode)info.GetValue("Mode", typeof(EMode));
 
 			} 
-			catch (Exception e) { MessageBox.Show(e.ToString()); }
+			catch (Exception e) { MessageBox.Show(e.ToString()); throw; }
 		}
 		#endregion serializable
 
@@ -254,7 +254,7 @@ namespace LanneZo.Where
 					m_Function = (EFunction)info.GetValue("Function", typeof(EFunction));
 				}
 			}
-			catch (Exception e) { MessageBox.Show(e.ToString()); }
+			catch (Exception e) { MessageBox.Show(e.ToString()); throw; }
 		}
 		#endregion serializable
 
@@ -340,7 +340,7 @@ namespace LanneZo.Where
 			{
 				int rev = info.GetInt32("WhereClauseVersion");
 			}
-			catch (Exception e) { MessageBox.Show(e.ToString()); }
+			catch (Exception e) { MessageBox.Show(e.ToString()); throw; }
 		}
 		#endregion serializable
 
@@ -391,7 +391,7 @@ namespace LanneZo.Where
 				else
 					Mode = (EMode)info.GetValue("Mode", typeof(EMode));
 			} 
-			catch (Exception e) { MessageBox.Show(e.ToString()); }
+			catch (Exception e) { MessageBox.Show(e.ToString()); throw; }
 		}
 		#endregion serializable
 

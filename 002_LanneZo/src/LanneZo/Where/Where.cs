@@ -93,8 +93,8 @@ namespace LanneZo.Where
 			}
 		}
 		/// <summary>
-		/// The version is read but not yet used; a missing entry shows a message box instead of
-		/// failing the load.
+		/// The version is read but not yet used; a missing entry shows a message box and fails the
+		/// load.
 		/// </summary>
 		public WhereTreeNode ( SerializationInfo info , StreamingContext context )
 			: base ( info , context )
@@ -106,6 +106,7 @@ namespace LanneZo.Where
 			catch ( Exception e )
 			{
 				System.Windows.Forms.MessageBox.Show ( e.ToString () );
+				throw;
 			}
 		}
 		#endregion
@@ -392,6 +393,7 @@ namespace LanneZo.Where
 			catch ( Exception e )
 			{
 				System.Windows.Forms.MessageBox.Show ( e.ToString () );
+				throw;
 			}
 		}
 		#endregion
