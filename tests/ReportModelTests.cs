@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
@@ -197,6 +198,30 @@ namespace Tests
 				typeName = null;
 			}
 			public override Type BindToType(string assemblyName, string typeName) { return null; }
+		}
+
+		/// <summary>
+		/// A line's location and size are the box of its end points padded by half the pen width;
+		/// writing back what was read leaves the line as it was, whichever way it points.
+		/// </summary>
+		[Fact]
+		public void LineLocationAndSizeWrittenBackLeaveItsEndPoints()
+		{
+			Licence.Grant();
+			CLine l = new CLine(new CReport().sectionDetail);
+			l.iWidth = 3;
+			foreach (Point[] ends in new[] { new[] { new Point(10, 10), new Point(40, 20) }, new[] { new Point(40, 10), new Point(10, 20) } })
+			{
+				l.ptStart = ends[0];
+				l.ptEnd = ends[1];
+				l.ptLocation = l.ptLocation;
+				l.size = l.size;
+				Assert.Equal(ends, new[] { l.ptStart, l.ptEnd });
+				Assert.Equal(new Rectangle(8, 8, 34, 14), new Rectangle(l.ptLocation, l.size));
+			}
+			// A new location moves the box there.
+			l.ptLocation = new Point(0, 0);
+			Assert.Equal(new[] { new Point(32, 2), new Point(2, 12) }, new[] { l.ptStart, l.ptEnd });
 		}
 	}
 }

@@ -149,7 +149,7 @@ namespace LanneZo
       e.Graphics.Transform = t;
 
       Region saveClip = e.Graphics.Clip;
-      Region newClip = e.Graphics.Clip.Clone();
+      Region newClip = saveClip.Clone();
       newClip.Exclude( new Rectangle( 0, 0, m_report.iWidth, m_iMaxY - 1 ) );
       e.Graphics.Clip = newClip;
 
@@ -161,6 +161,7 @@ namespace LanneZo
 
       e.Graphics.Clip = saveClip;
       newClip.Dispose();
+      saveClip.Dispose();
 
       foreach( CSectionControl c in SectionControls )
         c.OnPaintBackground( e );
@@ -191,7 +192,7 @@ namespace LanneZo
       	// The clip reaches one unit above the section so the section may draw over the bottom
       	// border line of its bar.
       	Region saveClip = e.Graphics.Clip;
-      	Region newClip = e.Graphics.Clip.Clone();
+      	Region newClip = saveClip.Clone();
 	      Rectangle r = new Rectangle( c.Location, c.Size );
         r.Width = r.Width;
       	r.Y = r.Y - 1;
@@ -203,6 +204,7 @@ namespace LanneZo
 
         e.Graphics.Clip = saveClip;
 	      newClip.Dispose();
+	      saveClip.Dispose();
 
         // The next bar starts below this section. This is the same step that
         // LayoutSectionsNoSetScrollLimits uses to place sections.

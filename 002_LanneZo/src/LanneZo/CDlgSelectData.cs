@@ -217,6 +217,7 @@ namespace LanneZo
 				OleDbConnection		conn = null;
 				OleDbDataReader		reader = null;
 
+				comboData.BeginUpdate();
 				try
 				{
 					conn = new OleDbConnection(m_sConnection);
@@ -230,14 +231,12 @@ namespace LanneZo
 
 					reader = cmd.ExecuteReader();
 
-					comboData.BeginUpdate();
 					comboData.Items.Clear();
 					while (reader.Read())
 						comboData.Items.Add(new CListData(reader.GetValue(0)));
 					// An empty result leaves nothing selected, and OK then stores "".
 					if (comboData.Items.Count > 0)
 						comboData.SelectedIndex = 0;
-					comboData.EndUpdate();
 				}
 				catch (OleDbException e)
 				{
@@ -245,6 +244,7 @@ namespace LanneZo
 				}
 				finally
 				{
+					comboData.EndUpdate();
 					if (reader != null)
 						reader.Close();
 					if (conn != null)

@@ -292,10 +292,12 @@ namespace LanneZo
             break;
         }
       }
-      // Size is clamped at zero, but the location is not, so dragging a top or left handle past
-      // the opposite edge moves the item's origin on while its size stays 0.
+      // Size is clamped at zero, and a top or left handle dragged past the opposite edge stops
+      // there, so that edge stays where it is.
       if ( w < 0 ) w = 0;
       if ( h < 0 ) h = 0;
+      xLoc = Math.Min( xLoc, c.ptLocation.X + c.size.Width );
+      yLoc = Math.Min( yLoc, c.ptLocation.Y + c.size.Height );
       m_Parent.InvalidateControl( this );
       c.ptLocation = new Point( xLoc, yLoc );
       c.size = new Size( w, h );

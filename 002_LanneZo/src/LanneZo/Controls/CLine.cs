@@ -20,18 +20,23 @@ namespace LanneZo.Controls
 		private DashStyle		m_dashStyle;
 
 		/// <summary>
-		/// Setting the location moves both end points, so the line keeps its length and direction.
+		/// Setting the location moves both end points by as much as the padded box moves, so the
+		/// line keeps its length and direction.
 		/// </summary>
 		public override Point ptLocation {
 			get { return m_ptLocation; }
-			set { MoveTo(value.X, value.Y); }
+			set { MoveTo(m_ptStart.X+value.X-m_ptLocation.X, m_ptStart.Y+value.Y-m_ptLocation.Y); }
 		}
 		/// <summary>
-		/// Setting the size moves only the end point, relative to the start point.
+		/// Setting the size moves only the end point, relative to the start point: the padding is
+		/// taken off and the line keeps its direction.
 		/// </summary>
 		public override Size size {
 			get { return m_size; }
-			set { SetSize(value.Width, value.Height); }
+			set {
+				int p=(m_iWidth+1)/2*2;
+				SetSize(m_ptEnd.X<m_ptStart.X ? p-value.Width : value.Width-p, m_ptEnd.Y<m_ptStart.Y ? p-value.Height : value.Height-p);
+			}
 		}
 		public Point ptStart {
 			get { return m_ptStart; }
