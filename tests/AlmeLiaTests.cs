@@ -134,6 +134,27 @@ namespace Tests
 			Assert.Equal("Bob/5", sShown);
 			Assert.Equal(new object[] { "Bob", 5L }, a.Cast<Parameter>().Select(p => p.Data).ToArray());
 			Assert.Empty(Parameters.GetParameters(MakeReport(report.sConnection)));
+
+			// Closing the dialog, or a number too large for the column, gives null and leaves the
+			// "?" in place; the next dialog offers the values that were valid and the list's first.
+			report = MakeReport(report.sConnection, WhereItem.EFunction.equals, WhereItem.EFunction.greaterthanorequals);
+			Answer("CDialog", f => f.Close());
+			Assert.Null(Parameters.GetParameters(report));
+			Answer("CDialog", f =>
+			{
+				// Mono's message box has no name.
+				Answer("", m => m.Controls.OfType<Button>().Single().PerformClick());
+				ComboBox cb = f.Controls.OfType<ComboBox>().Last();
+				cb.SelectedIndex = -1;
+				cb.Text = "99999999999999999999";
+				Press(f, "ButtonOK");
+			});
+			Assert.Null(Parameters.GetParameters(report));
+			Assert.EndsWith("WHERE Orders.Customer = ? AND Orders.Qty >= ?", report.sql);
+			Answer("CDialog", f => { sShown = string.Join("/", f.Controls.OfType<ComboBox>().Select(cb => cb.Text)); Press(f, "ButtonOK"); });
+			a = Parameters.GetParameters(report);
+			Assert.Equal("Bob/3", sShown);
+			Assert.Equal(new object[] { "Bob", 3L }, a.Cast<Parameter>().Select(p => p.Data).ToArray());
 		}
 
 		[Fact]
@@ -152,8 +173,8 @@ namespace Tests
 				"\t\t{\r\n" +
 				"\t\t\tif( ! AlmeLia.Login.GetLogin( props.report ) )\r\n" +
 				"\t\t\t\tprops.bStopPrint = true;\r\n" +
-				"\t\t\telse\r\n" +
-				"\t\t\t\tAlmeLia.Parameters.GetParameters( props.report );\r\n" +
+				"\t\t\telse if( AlmeLia.Parameters.GetParameters( props.report ) == null )\r\n" +
+				"\t\t\t\tprops.bStopPrint = true;\r\n" +
 				"\t\t}\r\n" +
 				"\t\tpublic void Trace( Hashtable htData, ReportProperties props, CFormatControl format )\r\n" +
 				"\t\t{\r\n\t\t\t((IList)AppDomain.CurrentDomain.GetData( \"drawn\" )).Add( format.sText );\r\n\t\t}\r\n");

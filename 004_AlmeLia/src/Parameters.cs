@@ -41,10 +41,14 @@ namespace AlmeLia
 				return aParameters;
 
 			// select parameters
-			SelectParameters( aParameters, aLastParameters );
+			bool bSelected = SelectParameters( aParameters, aLastParameters );
 			// Stored whatever the dialog result, so the next call seeds its defaults from these
 			// choices.
 			aLastParameters = aParameters;
+			// A cancel, or a value that does not convert, leaves the where tree as it is and
+			// returns null, so the caller can stop the print.
+			if( ! bSelected )
+				return null;
 
 			// set data items
 			SetParameters( aParameters );
@@ -113,10 +117,10 @@ namespace AlmeLia
 		}
 
 		// enable user to select parameters
-		private void SelectParameters( ArrayList aParameters, ArrayList aLastParameters )
+		private bool SelectParameters( ArrayList aParameters, ArrayList aLastParameters )
 		{
 			CDialog	dlg = new CDialog( aParameters, aLastParameters );
-			dlg.ShowDialog();
+			return dlg.ShowDialog() == DialogResult.OK;
 		}
 
 		// set data items of parameters
@@ -229,14 +233,20 @@ namespace AlmeLia
 			// One connection serves every line's query, and the combos are filled before the form
 			// is shown.
 			connection.Open();
-			foreach( CLine l in aLines )
+			try
 			{
-				l.FillComboBox( connection );
-				// Defaults are applied after filling, because filling clears the items and the
-				// selection.
-				l.SetDefault( aLastParameters );
+				foreach( CLine l in aLines )
+				{
+					l.FillComboBox( connection );
+					// Defaults are applied after filling, because filling clears the items and the
+					// selection.
+					l.SetDefault( aLastParameters );
+				}
 			}
-			connection.Close();
+			finally
+			{
+				connection.Close();
+			}
 
 			Cursor = System.Windows.Forms.Cursors.Default;
 		}
@@ -341,7 +351,8 @@ namespace AlmeLia
 					return;
 				foreach( Parameter p in aLastParameters )
 				{
-					if( p.IsSameParameter( Parameter ) )
+					// A parameter whose value did not convert has no Data to offer.
+					if( p.IsSameParameter( Parameter ) && p.Data != null )
 					{
 						// Deselecting first lets the previous value show as free text even when it
 						// is not in the list. If several remembered parameters match, the last one
@@ -378,10 +389,11 @@ namespace AlmeLia
 				try
 				{
 					// Converts the typed text to the column type, e.g. "42" becomes an Int32 for
-					// an integer column. A FormatException shows a message and reports failure.
+					// an integer column. Text that does not convert (bad format, out of range, or a
+					// column type that takes no text) shows a message and reports failure.
 					Parameter.Data = System.Convert.ChangeType( ComboBoxData.Text, type );
 				}
-				catch( FormatException )
+				catch( Exception e ) when( e is FormatException || e is OverflowException || e is InvalidCastException )
 				{
 					MessageBox.Show( "\"" + ComboBoxData.Text + "\" is not a valid " + type.Name );
 					return false;
