@@ -255,6 +255,28 @@ namespace Tests
 		}
 
 		[Fact]
+		public void Aggregates_SumsOfByteAndUInt16ColumnsGoPastTheirTypesMaximum()
+		{
+			// Summed as UpdateAggregates does: zeroed in the column's type, and zeroed again by
+			// the total's own type when a new group starts.
+			object o = null;
+			AggregateObject.SetZero(typeof(byte), ref o);
+			AggregateObject.Add(ref o, (byte)200);
+			AggregateObject.Add(ref o, (byte)100);
+			Assert.Equal("300", o.ToString());
+			Assert.Equal("150", AggregateObject.Divide(o, 2).ToString());
+			AggregateObject.SetZero(ref o);
+			AggregateObject.Add(ref o, (byte)255);
+			AggregateObject.Add(ref o, (byte)1);
+			Assert.Equal("256", o.ToString());
+
+			AggregateObject.SetZero(typeof(ushort), ref o);
+			AggregateObject.Add(ref o, (ushort)65535);
+			AggregateObject.Add(ref o, (ushort)1);
+			Assert.Equal("65536", o.ToString());
+		}
+
+		[Fact]
 		public void Preview_ARecordThatDoesNotFitMovesToTheNextPage()
 		{
 			AddCSharp("\t\tpublic void TracePage( Hashtable htData, ReportProperties props, CFormatControl format )\r\n" +

@@ -63,6 +63,41 @@ namespace Tests
 			const string select = "SELECT Customers.Name AS CustomersName, Orders.OrderDate AS OrdersOrderDate FROM Customers INNER JOIN Orders ON Customers.CustomerID=Orders.CustomerID WHERE Orders.OrderDate > ";
 			Assert.Equal(select + "#01-Mar-2024# ORDER BY Customers.Name DESC", Report(Jet).sql);
 			Assert.Equal(select + "'01-Mar-2024' ORDER BY Customers.Name DESC", Report(SqlServer).sql);
+
+			// Constants read the same under a Finnish culture (month "maalis", time 13.05.09, decimal
+			// comma), and a Guid is quoted.
+			System.Threading.Thread thread = System.Threading.Thread.CurrentThread;
+			System.Globalization.CultureInfo culture = thread.CurrentCulture;
+			thread.CurrentCulture = new System.Globalization.CultureInfo("fi-FI");
+			try
+			{
+				CReport r = Report(Jet);
+				WhereItemItem rhs = ((WhereItem)((WhereTreeNode)r.WhereTree.root.child).data).rhs;
+				string where = select + "{0} ORDER BY Customers.Name DESC";
+				rhs.Data = new DateTime(2024, 3, 1, 13, 5, 9);
+				Assert.Equal(string.Format(where, "#01-Mar-2024 13:05:09#"), r.sql);
+				rhs.Data = 1.5m;
+				Assert.Equal(string.Format(where, "1.5"), r.sql);
+				rhs.Data = -2.25;
+				Assert.Equal(string.Format(where, "-2.25"), r.sql);
+				rhs.Data = new Guid("0f8fad5b-d9cb-469f-a165-70867728950e");
+				Assert.Equal(string.Format(where, "'0f8fad5b-d9cb-469f-a165-70867728950e'"), r.sql);
+			}
+			finally
+			{
+				thread.CurrentCulture = culture;
+			}
+
+			// Invoices refer to both Orders and Customers: the keys form a cycle, and Customers,
+			// written first, is matched in the last ON rather than joined a second time.
+			CReport cycle = Report(Jet);
+			Table(cycle.metadata, "Invoices", "InvoiceID", "InvoiceID", "OrderID", "CustomerID");
+			cycle.metadata.AddForeignKey(new ForeignKeyInfo { PKTableName = "Orders", PKColumnName = "OrderID", FKTableName = "Invoices", FKColumnName = "OrderID", Ordinal = 1 });
+			cycle.metadata.AddForeignKey(new ForeignKeyInfo { PKTableName = "Customers", PKColumnName = "CustomerID", FKTableName = "Invoices", FKColumnName = "CustomerID", Ordinal = 1 });
+			cycle.ExtraTables.Add("Invoices");
+			Assert.Equal(select.Replace("FROM Customers INNER JOIN Orders ON Customers.CustomerID=Orders.CustomerID",
+				"FROM (Customers INNER JOIN Orders ON Customers.CustomerID=Orders.CustomerID) INNER JOIN Invoices ON Orders.OrderID=Invoices.OrderID AND (Customers.CustomerID=Invoices.CustomerID)")
+				+ "#01-Mar-2024# ORDER BY Customers.Name DESC", cycle.sql);
 		}
 
 		[Fact]

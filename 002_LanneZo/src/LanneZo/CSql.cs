@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Specialized;
 using System.Data;
+using System.Globalization;
 using Tree;
 using LanneZo.Metadata;
 using LanneZo.Where;
@@ -84,7 +85,6 @@ namespace LanneZo
 				case "1":
 				case "2":
 				case "3":
-				case "4":
 				case "5":
 				case "6":
 				case "7":
@@ -93,7 +93,8 @@ namespace LanneZo
 				case "10":
 				case "11":
 				case "12":
-					// Numbers are written as ToString gives them, without quotes.
+					// Numbers are written without quotes, with the invariant culture's decimal point.
+					s = Convert.ToString(o, CultureInfo.InvariantCulture);
 					break;
 				case "13":
 					// Single quotes are doubled so the text stays one literal, e.g. O'Neil becomes
@@ -107,11 +108,12 @@ namespace LanneZo
 					// A value at exactly midnight is written without a time part. The delimiter is
 					// '#' for Access and a single quote for SQL Server.
 					if(dt.TimeOfDay == new TimeSpan(0))
-						s += dt.ToString("dd-MMM-yyyy");
+						s += dt.ToString("dd-MMM-yyyy", CultureInfo.InvariantCulture);
 					else
-						s += dt.ToString("dd-MMM-yyyy HH:mm:ss");
+						s += dt.ToString("dd-MMM-yyyy HH:mm:ss", CultureInfo.InvariantCulture);
 					s += cDateDelimiter;
 					break;
+				case "4":
 				case "15":
 				case "16":
 					s = "'" + o.ToString().Replace("'", "''") + "'";
@@ -446,14 +448,19 @@ namespace LanneZo
 						if(bPrimary || bForiegn)
 						{
 							m_bJoin[join_i] = true;
+							// A table already written (the keys form a cycle) is not joined again:
+							// its columns are matched in the last ON, which sees every table so far.
+							bool bWritten = bTableDone(bPrimary ? join.m_sForeignTable : join.m_sPrimaryTable);
 							// Each further join wraps what is written so far in parentheses, e.g.
 							// (A INNER JOIN B ON ...) INNER JOIN C ON ..., the nesting Access
 							// needs for more than one join.
-							if(!bFirst)
+							if(!bFirst && !bWritten)
 								t = "(" + t + ")";
 							bFirst = false;
 
-							if(bPrimary)
+							if(bWritten)
+								AddJoinMatch(ref t, join_i);
+							else if(bPrimary)
 								AddJoinPrimary(ref t, join_i);
 							else if(bForiegn)
 								AddJoinForeign(ref t, join_i);
@@ -540,6 +547,31 @@ namespace LanneZo
 					t = t + ")";
 
 				SetTableDone(ref t, join.m_sPrimaryTable);
+			}
+
+			void AddJoinMatch(ref string t, int iJoinItem)
+			{
+				CJoinItem join = (CJoinItem)sql.m_alJoin[iJoinItem];
+				foreach(CJoinItemItem joinitemitem in join.m_alFields)
+				{
+					t = t + " AND (";
+					AddTableField(ref t, join.m_sPrimaryTable, joinitemitem.m_sPrimaryField);
+					t = t + join.m_sFunction;
+					AddTableField(ref t, join.m_sForeignTable, joinitemitem.m_sForiegnField);
+					t = t + ")";
+				}
+			}
+
+			bool bTableDone(string Table)
+			{
+				int i = 0;
+				foreach(CFromItem item in sql.m_alFrom)
+				{
+					if(item.sTable == Table && m_bFrom[i])
+						return true;
+					i++;
+				}
+				return false;
 			}
 
 			/// <summary>

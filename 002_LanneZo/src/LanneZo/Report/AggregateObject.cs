@@ -71,17 +71,18 @@ namespace LanneZo.Report
 			}
 			if (p == null || p is DBNull)
 				return;
-			// An int total accepts short values. Any other mix of types fails the assert below,
+			// Sums of short, byte, sbyte and ushort values are added as ints, so they don't wrap,
+			// and an int total accepts such values. Any other mix of types fails the assert below,
 			// and unboxing to the wrong type throws InvalidCastException.
-			if (o is int && p is short)
-				o = (int)o + (short)p;
+			if (o is int && (p is short || p is byte || p is sbyte || p is ushort))
+				o = (int)o + Convert.ToInt32(p);
 			else
 			{
 				Debug.Assert(o.GetType() == p.GetType());
 				// Types without addition (bool, char, DateTime, Guid, string, pointers) keep the
 				// first value.
 				if (o is bool)			return;
-				else if (o is byte)		o = (byte)  ((byte)  o + (byte)  p);
+				else if (o is byte)		o = (byte)  o + (byte)  p;
 				else if (o is char)		return;
 				else if (o is DateTime)	return;
 				else if (o is decimal)	o = (decimal)((decimal)o + (decimal)p);
@@ -91,22 +92,28 @@ namespace LanneZo.Report
 				else if (o is int)		o = (int)    ((int)   o + (int)   p);
 				else if (o is long)		o = (long)   ((long)  o + (long)  p);
 				else if (o is IntPtr)	return;
-				else if (o is sbyte)	o = (sbyte)  ((sbyte) o + (sbyte) p);
+				else if (o is sbyte)	o = (sbyte) o + (sbyte) p;
 				else if (o is float)	o = (float)  ((float) o + (float) p);
 				else if (o is string)	return;
 				else if (o is TimeSpan)	o = (TimeSpan)((TimeSpan)o + (TimeSpan)p);
-				else if (o is ushort)	o = (ushort) ((ushort)o + (ushort)p);
+				else if (o is ushort)	o = (ushort)o + (ushort)p;
 				else if (o is uint)		o = (uint)   ((uint)  o + (uint)  p);
 				else if (o is ulong)	o = (ulong)  ((ulong) o + (ulong) p);
 				else if (o is UIntPtr)	return;
 				else
 					Debug.Assert(false);
 			}
+			// A byte, sbyte or ushort total that fits its column's type keeps that type, as an
+			// algorithm's Sum variable casts it to it; a larger total stays an int.
+			if (o is int && p is byte && (int)o <= byte.MaxValue)		o = (byte)  (int)o;
+			if (o is int && p is sbyte && (int)o >= sbyte.MinValue && (int)o <= sbyte.MaxValue)	o = (sbyte) (int)o;
+			if (o is int && p is ushort && (int)o <= ushort.MaxValue)	o = (ushort)(int)o;
 		}
 
 		/// <summary>
 		/// Divides a total by a count. Null, DBNull or a zero count returns null. Integer types
-		/// truncate, so an int 7 over 2 gives 3. Non-numeric values are returned unchanged.
+		/// truncate, so an int 7 over 2 gives 3, and a TimeSpan is divided too. Other non-numeric
+		/// values are returned unchanged.
 		/// </summary>
 		public	static	object	Divide(object o, int p)
 		{
@@ -134,10 +141,10 @@ namespace LanneZo.Report
 			if (o is sbyte)		return (sbyte)((sbyte)o / p);
 			if (o is float)		return (float)((float)o / p);
 			if (o is string)	return o;
-			if (o is TimeSpan)	return o;
+			if (o is TimeSpan)	return new TimeSpan(((TimeSpan)o).Ticks / p);
 			if (o is ushort)	return (ushort)((ushort)o / p);
 			if (o is uint)		return (uint)((uint)o / p);
-			if (o is ulong)		return o;
+			if (o is ulong)		return (ulong)o / (ulong)p;
 			if (o is UIntPtr)	return o;
 			Debug.Assert(false);
 			return null;
