@@ -437,5 +437,18 @@ namespace Tests
 			System.CodeDom.Compiler.CompilerError error = m_report.CSharpAlgorithms.CompileCore().Cast<System.CodeDom.Compiler.CompilerError>().Single();
 			Assert.Equal(m_report.CSharpAlgorithms.sCode.Split('\n').ToList().FindIndex(l => l.Contains("Broken")) + 1, error.Line);
 		}
+
+		[Fact]
+		public void PrintAndSettingsButtons_DoNothingBeforeAReportIsSet()
+		{
+			using (Form form = new Form())
+			{
+				CReportControl control = new CReportControl();
+				form.Controls.Add(control);
+				form.Show();
+				foreach (string sButton in new string[] { "btnPrint", "btnPrintSettings" })
+					Assert.Null(Record.Exception(() => ((Button)control.Controls[sButton]).PerformClick()));
+			}
+		}
 	}
 }

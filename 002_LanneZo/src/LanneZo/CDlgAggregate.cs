@@ -656,11 +656,13 @@ namespace LanneZo
 		{
 			// The format dialog gets the type of the currently selected column, and the text box
 			// changes only when it returns OK.
-			CDlgFormat d = new CDlgFormat(m_metadata.GetTypeOfColumn(cbTable.Text, cbField.Text));
-			d.sFormat = textBoxFormat.Text;
-			if (d.ShowDialog() != DialogResult.OK)
-				return;
-			textBoxFormat.Text = d.sFormat;
+			using (CDlgFormat d = new CDlgFormat(m_metadata.GetTypeOfColumn(cbTable.Text, cbField.Text)))
+			{
+				d.sFormat = textBoxFormat.Text;
+				if (d.ShowDialog() != DialogResult.OK)
+					return;
+				textBoxFormat.Text = d.sFormat;
+			}
 		}
 
 		private void btnFont_Click(object sender, System.EventArgs e)

@@ -543,6 +543,7 @@ namespace LanneZo
 
 			CDlgAlgorithmsEdit dlg = new CDlgAlgorithmsEdit( m_report, algorithms );
 			dlg.ShowDialog();
+			dlg.Dispose();
 
 			// The list is rebuilt because the edit may have renamed or removed methods. It
 			// reselects the method stored on the field, not one picked since the dialog opened.
@@ -563,24 +564,28 @@ namespace LanneZo
 			// The format dialog is given the return type of the method named in comboAlgorithm.
 			Type T = algorithms.GetReturnType( comboAlgorithm.Text );
 
-			CDlgFormat dlg = new CDlgFormat( T );
-			dlg.sFormat = textBoxFormat.Text;
-			if ( dlg.ShowDialog() != DialogResult.OK )
-				return;
+			using ( CDlgFormat dlg = new CDlgFormat( T ) )
+			{
+				dlg.sFormat = textBoxFormat.Text;
+				if ( dlg.ShowDialog() != DialogResult.OK )
+					return;
 
-			textBoxFormat.Text = dlg.sFormat;
+				textBoxFormat.Text = dlg.sFormat;
+			}
 		}
 
 		private void btnFont_Click( object sender, System.EventArgs e )
 		{
-			System.Windows.Forms.FontDialog dlg = new FontDialog();
-			// Starts from the current choice; on Cancel m_font keeps its previous value.
-			dlg.Font = m_font;
+			using ( System.Windows.Forms.FontDialog dlg = new FontDialog() )
+			{
+				// Starts from the current choice; on Cancel m_font keeps its previous value.
+				dlg.Font = m_font;
 
-			if (dlg.ShowDialog() != DialogResult.OK)
-				return;
+				if (dlg.ShowDialog() != DialogResult.OK)
+					return;
 
-			m_font = dlg.Font;
+				m_font = dlg.Font;
+			}
 			SetTextBoxFont( m_font );
 		}
 

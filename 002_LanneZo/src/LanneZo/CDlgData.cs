@@ -545,6 +545,7 @@ namespace LanneZo
 			{
 				this.textBoxFormat.Text = dlgFormat.sFormat;
 			}
+			dlgFormat.Dispose();
 		}
 
 		private void btnFont_Click(object sender, System.EventArgs e)

@@ -260,11 +260,12 @@ internal class CDlgLine : System.Windows.Forms.Form {
     // ====================================================================================
 
     private void btnColour_Click( object sender, System.EventArgs e) {
-      ColorDialog dlg = new ColorDialog();
-      dlg.Color   = pnlColour.BackColor;
-      if (dlg.ShowDialog() != DialogResult.OK)
-        return;
-      pnlColour.BackColor = dlg.Color;
+      using ( ColorDialog dlg = new ColorDialog() ) {
+        dlg.Color   = pnlColour.BackColor;
+        if (dlg.ShowDialog() != DialogResult.OK)
+          return;
+        pnlColour.BackColor = dlg.Color;
+      }
     }
 
     // ====================================================================================

@@ -365,12 +365,14 @@ namespace LanneZo
 		/// </summary>
 		private void btnBackColour_Click(object sender, System.EventArgs e)
 		{
-			ColorDialog dlg = new ColorDialog();
-			dlg.Color = pnlBackColour.BackColor;
-			if (dlg.ShowDialog() != DialogResult.OK)
-				return;
+			using (ColorDialog dlg = new ColorDialog())
+			{
+				dlg.Color = pnlBackColour.BackColor;
+				if (dlg.ShowDialog() != DialogResult.OK)
+					return;
 
-			pnlBackColour.BackColor = dlg.Color;		
+				pnlBackColour.BackColor = dlg.Color;		
+			}
 		}
 
 		private void comboAlgorithmLanguage_SelectedIndexChanged(object sender, System.EventArgs e)

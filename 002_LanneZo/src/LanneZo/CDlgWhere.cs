@@ -568,13 +568,14 @@ namespace LanneZo
         private void buttonText_Click(object sender, System.EventArgs e)
         {
             CDlgEditText dlg = new CDlgEditText(m_workItem.Text);
-            if(dlg.ShowDialog(this) != DialogResult.OK) return;
+            if(dlg.ShowDialog(this) != DialogResult.OK) { dlg.Dispose(); return; }
             // Reached only from a user click, so no update should be in progress.
             System.Diagnostics.Debug.Assert(!m_bInternalUpdate);
             m_bInternalUpdate = true;
             radioText.Checked = true;
             m_workItem.Mode = LanneZo.Where.WhereItem.EMode.text;
             m_workItem.Text = dlg.text;
+            dlg.Dispose();
             // Done under the flag, so textText_TextChanged does not write the same text again.
             textText.Text = m_workItem.Text;
             m_bInternalUpdate = false;
@@ -654,7 +655,9 @@ namespace LanneZo
             // The selection dialog works on s, and on OK its table, field and data are read back.
             CSelectData s = new CSelectData(m_workItem.lhs.Table, m_workItem.lhs.Field, m_workItem.lhs.Data);
             CDlgSelectData dlg = new CDlgSelectData(m_report, s);
-            if(dlg.ShowDialog(this) != DialogResult.OK) return;
+            DialogResult result = dlg.ShowDialog(this);
+            dlg.Dispose();
+            if(result != DialogResult.OK) return;
             System.Diagnostics.Debug.Assert(!m_bInternalUpdate);
             m_bInternalUpdate = true;
             radioLeftData.Checked = true;
@@ -690,12 +693,13 @@ namespace LanneZo
         private void buttonLeftText_Click(object sender, System.EventArgs e)
         {
             CDlgEditText dlg = new CDlgEditText(m_workItem.lhs.Text);
-            if(dlg.ShowDialog(this) != DialogResult.OK) return;
+            if(dlg.ShowDialog(this) != DialogResult.OK) { dlg.Dispose(); return; }
             System.Diagnostics.Debug.Assert(!m_bInternalUpdate);
             m_bInternalUpdate = true;
             radioLeftText.Checked = true;
             m_workItem.lhs.Mode = LanneZo.Where.WhereItemItem.EMode.text;
             m_workItem.lhs.Text = dlg.text;
+            dlg.Dispose();
             textLeftText.Text = m_workItem.lhs.Text;
             textText.Text = m_workItem.Text;
             m_bInternalUpdate = false;
@@ -815,7 +819,9 @@ namespace LanneZo
             // into the right side.
             CSelectData s = new CSelectData(m_workItem.rhs.Table, m_workItem.rhs.Field, m_workItem.rhs.Data);
             CDlgSelectData dlg = new CDlgSelectData(m_report, s);
-            if(dlg.ShowDialog(this) != DialogResult.OK) return;
+            DialogResult result = dlg.ShowDialog(this);
+            dlg.Dispose();
+            if(result != DialogResult.OK) return;
             System.Diagnostics.Debug.Assert(!m_bInternalUpdate);
             m_bInternalUpdate = true;
             radioRightData.Checked = true;
@@ -851,12 +857,13 @@ namespace LanneZo
         private void buttonRightText_Click(object sender, System.EventArgs e)
         {
             CDlgEditText dlg = new CDlgEditText(m_workItem.rhs.Text);
-            if(dlg.ShowDialog(this) != DialogResult.OK) return;
+            if(dlg.ShowDialog(this) != DialogResult.OK) { dlg.Dispose(); return; }
             System.Diagnostics.Debug.Assert(!m_bInternalUpdate);
             m_bInternalUpdate = true;
             radioRightText.Checked = true;
             m_workItem.rhs.Mode = LanneZo.Where.WhereItemItem.EMode.text;
             m_workItem.rhs.Text = dlg.text;
+            dlg.Dispose();
             textRightText.Text = m_workItem.rhs.Text;
             textText.Text = m_workItem.Text;
             m_bInternalUpdate = false;

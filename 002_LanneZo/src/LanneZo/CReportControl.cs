@@ -468,6 +468,7 @@ namespace LanneZo
 			// The view is rebuilt only on OK, so that report changes show in the current view.
 			if( DlgReport.ShowDialog( this ) == System.Windows.Forms.DialogResult.OK )
 				RefreshView();
+			DlgReport.Dispose();
 		}
 
 		//	Show the selected section properties (if available) 
@@ -514,9 +515,11 @@ namespace LanneZo
 		public void ShowCSharpAlgorithms()
 		{
 			//	Show the C# algorithms editor
-			CDlgAlgorithmsEdit Editor = new CDlgAlgorithmsEdit( m_report, this.m_report.CSharpAlgorithms );
-			if( Editor.ShowDialog() != System.Windows.Forms.DialogResult.OK )
-				return;
+			using( CDlgAlgorithmsEdit Editor = new CDlgAlgorithmsEdit( m_report, this.m_report.CSharpAlgorithms ) )
+			{
+				if( Editor.ShowDialog() != System.Windows.Forms.DialogResult.OK )
+					return;
+			}
 
 			//	Refresh the design view
 			RefreshView();
@@ -528,9 +531,11 @@ namespace LanneZo
 		public void ShowVBasicAlgorithms()
 		{
 			//	Show the algorithms editor
-			CDlgAlgorithmsEdit Editor = new CDlgAlgorithmsEdit( m_report, this.m_report.VBasicAlgorithms );
-			if( Editor.ShowDialog() != System.Windows.Forms.DialogResult.OK )
-				return;
+			using( CDlgAlgorithmsEdit Editor = new CDlgAlgorithmsEdit( m_report, this.m_report.VBasicAlgorithms ) )
+			{
+				if( Editor.ShowDialog() != System.Windows.Forms.DialogResult.OK )
+					return;
+			}
 
 			//	Refresh the design view
 			RefreshView();
@@ -674,8 +679,10 @@ namespace LanneZo
 				if( m_report == null )
 					return;
 
-				//	Remove the current control
+				//	Remove the current control, and dispose of it unless the Null state keeps it
 				this.Controls.Remove( m_control );
+				if( m_control != null && value != EState.Null )
+					m_control.Dispose();
 
 				//	Act depending on the new state
 				switch( value )
@@ -832,6 +839,10 @@ namespace LanneZo
 		//	Bring up print dialog and print the report
 		public void Print()
 		{
+			//	Don't do anything if no report (the buttons show before one is set)
+			if( m_report == null )
+				return;
+
 			//	Save the current printer setting so it can be restored after printing
 			PrinterSettings PrevSetting = (PrinterSettings)m_report.PageSettings.PrinterSettings.Clone();
 
@@ -853,10 +864,12 @@ namespace LanneZo
                 PrintDlg.PrinterSettings.ToPage = m_report.PageCount;
             }
   
-            // On cancel, the method returns before the restore below, so any changes the dialog
-            // made to the report's printer settings stay in place.
+            // On cancel, the original printer setting is restored as after a print.
             if (PrintDlg.ShowDialog() != System.Windows.Forms.DialogResult.OK)
+            {
+                m_report.PageSettings.PrinterSettings = PrevSetting;
                 return;
+            }
 
             // do the actual print
             CPrintDocument pd = new CPrintDocument( m_report );
@@ -869,6 +882,10 @@ namespace LanneZo
 		//	Bring up settings dialog and possibly print the report
 		public void ShowPageSettings()
 		{
+			//	Don't do anything if no report (the buttons show before one is set)
+			if( m_report == null )
+				return;
+
 			//	Save the current print margin settings in case the user cancels the dialog
 			Margins PrevMargins = (Margins)m_report.PageSettings.Margins.Clone();
 

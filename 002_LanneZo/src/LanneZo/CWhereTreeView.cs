@@ -130,6 +130,7 @@ namespace LanneZo
 
 				CDlgWhere dlg = new CDlgWhere ( report , where );
 				DialogResult result = dlg.ShowDialog ( this );
+				dlg.Dispose ();
 				if ( result != DialogResult.OK )
 					return;
 
