@@ -128,20 +128,33 @@ namespace LanneZo
 			string sql = m_report.sql;
 			// An empty query leaves no reader. m_bStopPrint makes InitHashtables return and
 			// OnPrintPage end at once.
-			if (sql.Length == 0)
-				m_bStopPrint = true;
-			else
+			try
 			{
-				//	get the data for hte report
-				m_connection = new OleDbConnection(m_report.sConnection);
-				m_connection.Open();
-				m_command = m_connection.CreateCommand();
-				m_command.CommandText = sql;
-				m_reader = m_command.ExecuteReader();
-			}
+				if (sql.Length == 0)
+					m_bStopPrint = true;
+				else
+				{
+					//	get the data for hte report
+					m_connection = new OleDbConnection(m_report.sConnection);
+					m_connection.Open();
+					m_command = m_connection.CreateCommand();
+					m_command.CommandText = sql;
+					m_reader = m_command.ExecuteReader();
+				}
 
-			//	initialise the hashtables which hold the data and aggregates
-			InitHashtables();
+				//	initialise the hashtables which hold the data and aggregates
+				InitHashtables();
+			}
+			catch
+			{
+				//	OnEndPrint does not run after a failed begin, so the reader and connection
+				//	opened above are closed here.
+				if (m_reader != null)
+					m_reader.Close();
+				if (m_connection != null)
+					m_connection.Close();
+				throw;
+			}
 
 			//	initialise the print cycle
 			m_iPage				= 0;
