@@ -221,13 +221,55 @@ namespace Tests
 					Click(d, "buttonOK");
 				});
 				Click(e, "buttonInsertAlgorithm");
+				// The new algorithm's result, not yet saved, is read in another algorithm.
+				code.SelectionStart = code.Text.IndexOf("\t\t\treturn DateTime.Now;");
+				Answer<CDlgAlgorithmsInsertVariable>(v =>
+				{
+					Ctl<ComboBox>(v, "cbTable").SelectedItem = CCSharpAlgorithms.sTable;
+					Ctl<ComboBox>(v, "cbField").SelectedItem = "Discount";
+					Click(v, "buttonOK");
+				});
+				Click(e, "buttonInsertVariable");
 				Click(e, "buttonOK");
 			});
 			Assert.Equal(DialogResult.OK, Show(new CDlgAlgorithmsEdit(report, a)));
 
 			Assert.Contains("public Double Discount( Hashtable htData, ReportProperties props )", a.sCode);
+			Assert.Contains("\t\t\tCHashTableData htdDiscount = (CHashTableData)htData[ \"C#.Algorithms.Discount\" ];\r\n\t\t\tDouble Discount = (Double)htdDiscount.oData;", a.sCode);
 			Assert.Null(a.CompileCore());
 			Assert.Contains("Discount", a.DataAlgorithms.Cast<string>());
+		}
+
+		[Theory]
+		[InlineData(false, false)]
+		[InlineData(true, false)]
+		[InlineData(false, true)]
+		[InlineData(true, true)]
+		public void AlgorithmInsertedAtTheEndOfTheCodeIsAppended(bool bVBasic, bool bEmpty)
+		{
+			CReport report = Report();
+			CAlgorithms a = bVBasic ? (CAlgorithms)report.VBasicAlgorithms : report.CSharpAlgorithms;
+			string sBefore = bEmpty ? "" : a.sCode;
+			string sCode = null;
+			Answer<CDlgAlgorithmsEdit>(e =>
+			{
+				// The user clears the code, or puts the caret after its last line.
+				TextBox code = Ctl<TextBox>(e, "textCode");
+				code.Text = sBefore;
+				code.SelectionStart = code.Text.Length;
+				Answer<CDlgAlgorithmsInsertAlgorithm>(i =>
+				{
+					Ctl<RadioButton>(i, "RadioOnEndPrint").Checked = true;
+					Click(i, "buttonOK");
+				});
+				Click(e, "buttonInsertAlgorithm");
+				sCode = code.Text;
+				Click(e, "buttonCancel");
+			});
+			Assert.Equal(DialogResult.Cancel, Show(new CDlgAlgorithmsEdit(report, a)));
+
+			Assert.StartsWith(sBefore, sCode);
+			Assert.Contains("OnEndPrint( ", sCode.Substring(sBefore.Length));
 		}
 
 		[Fact]

@@ -307,12 +307,15 @@ namespace Tests
 		[Fact]
 		public void Algorithms_CSharpAndVBValuesCompileAndAppearOnThePage()
 		{
-			AddCSharp("\t\tpublic double Twice( Hashtable htData, ReportProperties props )\r\n\t\t{\r\n" +
+			// Each declares a variable it never uses: the compilers warn, and a warning is no error.
+			AddCSharp("\t\tpublic double Twice( Hashtable htData, ReportProperties props )\r\n\t\t{\r\n\t\t\tdouble dUnused;\r\n" +
 				"\t\t\treturn 2 * (double)((CHashTableData)htData[ \"SalesAmount\" ]).oData;\r\n\t\t}\r\n");
 			string sVB = m_report.VBasicAlgorithms.sCode;
 			m_report.VBasicAlgorithms.sCode = sVB.Insert(sVB.LastIndexOf("End Class"),
-				"Public Function Town( ByVal htData As Hashtable, ByVal props As ReportProperties ) As String\r\n" +
+				"Public Function Town( ByVal htData As Hashtable, ByVal props As ReportProperties ) As String\r\n\tDim sUnused As String\r\n" +
 				"\tReturn \"in \" & CType( htData( \"SalesCity\" ), CHashTableData ).oData\r\nEnd Function\r\n");
+			Assert.True(m_report.CSharpAlgorithms.Compile(false));
+			Assert.True(m_report.VBasicAlgorithms.Compile(false));
 			CSection detail = m_report.sectionDetail;
 			detail.Controls.Add(Data(detail, "Amount"));
 			CAlgorithm vb = new CAlgorithm(detail);

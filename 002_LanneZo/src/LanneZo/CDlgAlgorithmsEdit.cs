@@ -386,8 +386,14 @@ namespace LanneZo
 
 				// Algorithm results act as pseudo tables and have their own alias and return type.
 				// A real column's alias is table plus field, e.g. "Orders" and "Id" give
-				// "OrdersId".
-				if (insert.sTable == CCSharpAlgorithms.sTable)
+				// "OrdersId". The algorithms being edited are read from the work copy, which holds
+				// the code just compiled.
+				if (insert.sTable == m_WorkAlgorithms.Table)
+				{
+					sAlias = m_WorkAlgorithms.sAlias(insert.sField);
+					sType = m_WorkAlgorithms.GetReturnType(insert.sField).Name;
+				}
+				else if (insert.sTable == CCSharpAlgorithms.sTable)
 				{
 					sAlias = m_report.CSharpAlgorithms.sAlias(insert.sField);
 					sType = m_report.CSharpAlgorithms.GetReturnType(insert.sField).Name;

@@ -270,7 +270,11 @@ namespace LanneZo
 		private void cbTable_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
 			// A table with no fields (or algorithms that do not compile) leaves the list empty.
-			FillCombo.FillFields(m_report, cbTable.SelectedItem.ToString(), cbField);
+			// The algorithms being edited list the methods of the editor's copy.
+			if (cbTable.SelectedItem.ToString() == m_algorithms.Table)
+				FillCombo.FillFields(m_algorithms, cbField);
+			else
+				FillCombo.FillFields(m_report, cbTable.SelectedItem.ToString(), cbField);
 			if (cbField.Items.Count > 0)
 				cbField.SelectedIndex = 0;
 		}

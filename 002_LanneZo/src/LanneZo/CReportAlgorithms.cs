@@ -537,7 +537,7 @@ namespace LanneZo
 
 		private void InsertCode( ref string sCode, int iLocation, string sNew )
 		{
-			while( sCode[iLocation] != '\n' && iLocation > 0 )
+			while( iLocation > 0 && ( iLocation == sCode.Length || sCode[iLocation] != '\n' ) )
 			{
 				iLocation--;
 			}
@@ -774,7 +774,7 @@ namespace LanneZo
 			cp.ReferencedAssemblies.Add(Application.StartupPath + "\\LanneZo.dll");
 
 			CompilerResults cr = compiler.CompileAssemblyFromSource( cp, sCode );
-			if( cr.Errors.Count > 0 )
+			if( cr.Errors.HasErrors )
 				return cr.Errors;
 			m_assembly = cr.CompiledAssembly;
 			m_typeofClass = m_assembly.GetType( "CSharpAlgorithmsNamespace.CSharpAlgorithmsClass" );

@@ -89,9 +89,9 @@ namespace LanneZo
 		/// </summary>
 		private void InsertCode( ref string sCode, int iLocation, string sNew )
 		{
-			// The bound test comes after the index, so iLocation must already be inside sCode; an
-			// index equal to the length throws before the loop can stop.
-			while ( sCode[iLocation] != '\n' && iLocation > 0 )
+			// A caret at the end of sCode has no character under it, so it walks back like any
+			// other character that is not '\n'; in empty code it stays at 0.
+			while ( iLocation > 0 && ( iLocation == sCode.Length || sCode[iLocation] != '\n' ) )
 				iLocation--;
 			// At 0 there is no preceding '\n' to skip, so the text goes at the very start.
 			if ( iLocation > 0 )
@@ -418,7 +418,7 @@ namespace LanneZo
 
 			System.CodeDom.Compiler.CompilerResults results = compiler.CompileAssemblyFromSource( compilerparams, sCode );
 
-			if ( results.Errors.Count > 0 )
+			if ( results.Errors.HasErrors )
 				return results.Errors;
 			else
 			{

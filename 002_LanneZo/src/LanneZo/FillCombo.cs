@@ -50,7 +50,7 @@ namespace LanneZo
 				comboFields.Items.Add(c.ColumnName);
 		}
 
-		static void	FillFields(CAlgorithms algorithms, ComboBox comboFields)
+		public static void	FillFields(CAlgorithms algorithms, ComboBox comboFields)
 		{
 			comboFields.Items.Clear();
 			// Compilation must succeed before any names can be listed. On failure the list stays
