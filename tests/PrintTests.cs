@@ -46,7 +46,7 @@ namespace Tests
 			{
 				c.Open();
 				SqliteCommand cmd = c.CreateCommand();
-				cmd.CommandText = "CREATE TABLE Sales (Id INTEGER PRIMARY KEY, Region TEXT, City TEXT, Amount DOUBLE)";
+				cmd.CommandText = "CREATE TABLE Sales (Id INTEGER PRIMARY KEY, Region TEXT, City TEXT, Amount DOUBLE, Qty SMALLINT)";
 				cmd.ExecuteNonQuery();
 				cmd.CommandText = "INSERT INTO Sales (Region, City, Amount) VALUES (@r, @c, @a)";
 				foreach (object[] row in s_aRows)
@@ -336,6 +336,48 @@ namespace Tests
 
 			// Per row, drawn last to first: C# Twice, VB Town, then the amount.
 			Assert.Equal(s_aRows.SelectMany(r => new object[] { (2 * (double)r[2]).ToString(), "in " + r[1], r[2].ToString() }).ToArray(), m_drawn.ToArray());
+		}
+
+		[Fact]
+		public void Algorithms_InsertedSumOfASmallintColumnAppearsOnThePage()
+		{
+			using (SqliteConnection c = new SqliteConnection("Data Source=" + m_sFile))
+			{
+				c.Open();
+				SqliteCommand cmd = c.CreateCommand();
+				cmd.CommandText = "UPDATE Sales SET Qty = 10000";
+				cmd.ExecuteNonQuery();
+			}
+			// Each returns the report's Sum of Qty, read by the lines the algorithms editor inserts;
+			// the total, 60000, is past Int16's range.
+			string sCS = "\t\tpublic int SumQty( Hashtable htData, ReportProperties props )\r\n\t\t{\r\n\t\t\treturn SumOfQty_Level0;\r\n\t\t}\r\n";
+			m_report.CSharpAlgorithms.InsertVariableAggregate(ref sCS, sCS.IndexOf("\t\t\treturn"), "Int16", "Qty", "SalesQty", eAggregate.eSum, 0);
+			AddCSharp(sCS);
+			string sVB = "Public Function SumQty( ByVal htData As Hashtable, ByVal props As ReportProperties ) As Integer\r\n\tReturn SumOfQty_Level0\r\nEnd Function\r\n";
+			m_report.VBasicAlgorithms.InsertVariableAggregate(ref sVB, sVB.IndexOf("\tReturn"), "Int16", "Qty", "SalesQty", eAggregate.eSum, 0);
+			m_report.VBasicAlgorithms.sCode = m_report.VBasicAlgorithms.sCode.Insert(m_report.VBasicAlgorithms.sCode.LastIndexOf("End Class"), sVB);
+			Assert.True(m_report.CSharpAlgorithms.Compile(false));
+			Assert.True(m_report.VBasicAlgorithms.Compile(false));
+			CSection footer = m_report.spReport.sectionFooter;
+			foreach (eLanguage e in new eLanguage[] { eLanguage.eVBasic, eLanguage.eCSharp })
+			{
+				CAlgorithm a = new CAlgorithm(footer);
+				a.eLanguage = e;
+				a.sMethod = "SumQty";
+				a.sFormatAlgorithm = "Trace";
+				footer.Controls.Add(a);
+			}
+			m_report.ExtraFields.Add(new CExtraField("Sales", "Qty"));
+
+			// A failing algorithm's message is answered, so the test fails instead of waiting.
+			Timer timer = new Timer();
+			timer.Interval = 100;
+			timer.Tick += delegate { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Text == "Error").ToArray()) f.DialogResult = DialogResult.OK; };
+			timer.Start();
+			try { PreviewPages(); }
+			finally { timer.Dispose(); }
+
+			Assert.Equal(new object[] { "60000", "60000" }, m_drawn.ToArray());
 		}
 
 		[Fact]

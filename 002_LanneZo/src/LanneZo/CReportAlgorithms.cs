@@ -674,7 +674,12 @@ namespace LanneZo
 					sArray = "oaSumOf" + sVariableName;
 					s += sHashTableDataLine( sVariableName, sAlias );
 					s += "\t\t\tobject[] " + sArray + " = htd" + sVariableName + ".oaSum;\r\n";
-					s += "\t\t\t" + sResultType + " SumOf" + sVariableName + "_Level" + iLevel + " = (" + sResultType + ")" + sArray + "[" + iLevel + "];\r\n\r\n";
+					// A sum of Int16, Byte, SByte or UInt16 values can go on as an int (AggregateObject.Add),
+					// so it is read as an Int32 by conversion.
+					if (sResultType == "Int16" || sResultType == "Byte" || sResultType == "SByte" || sResultType == "UInt16")
+						s += "\t\t\tInt32 SumOf" + sVariableName + "_Level" + iLevel + " = Convert.ToInt32(" + sArray + "[" + iLevel + "]);\r\n\r\n";
+					else
+						s += "\t\t\t" + sResultType + " SumOf" + sVariableName + "_Level" + iLevel + " = (" + sResultType + ")" + sArray + "[" + iLevel + "];\r\n\r\n";
 					break;
 				case eAggregate.eAverage:
 					Debug.Assert(false);

@@ -282,9 +282,14 @@ namespace LanneZo
 					sArrayName = "oaSumOf" + sVariableName;
 					s +=
 						"\tDim htd" + sVariableName + " As CHashTableData = CType( htData( \"" + sAlias + "\"), CHashTableData )" + "\r\n" +
-						"\tDim " + sArrayName + " As Object() = htd" + sVariableName + ".oaSum" + "\r\n" +
-						"\tDim SumOf" + sVariableName + "_Level" + iLevel + " As " + sResultType + " = CType( " + sArrayName + "(" + iLevel + "), " + sResultType + " )" + "\r\n"
+						"\tDim " + sArrayName + " As Object() = htd" + sVariableName + ".oaSum" + "\r\n"
 						;
+					// A sum of Int16, Byte, SByte or UInt16 values can go on as an Integer
+					// (AggregateObject.Add), so it is read as an Int32 by conversion.
+					if ( sResultType == "Int16" || sResultType == "Byte" || sResultType == "SByte" || sResultType == "UInt16" )
+						s += "\tDim SumOf" + sVariableName + "_Level" + iLevel + " As Int32 = CInt( " + sArrayName + "(" + iLevel + ") )" + "\r\n";
+					else
+						s += "\tDim SumOf" + sVariableName + "_Level" + iLevel + " As " + sResultType + " = CType( " + sArrayName + "(" + iLevel + "), " + sResultType + " )" + "\r\n";
 					s += "\r\n";
 					break;
 

@@ -103,8 +103,8 @@ namespace LanneZo.Report
 				else
 					Debug.Assert(false);
 			}
-			// A byte, sbyte or ushort total that fits its column's type keeps that type, as an
-			// algorithm's Sum variable casts it to it; a larger total stays an int.
+			// A byte, sbyte or ushort total that fits its column's type keeps that type; a larger
+			// total stays an int.
 			if (o is int && p is byte && (int)o <= byte.MaxValue)		o = (byte)  (int)o;
 			if (o is int && p is sbyte && (int)o >= sbyte.MinValue && (int)o <= sbyte.MaxValue)	o = (sbyte) (int)o;
 			if (o is int && p is ushort && (int)o <= ushort.MaxValue)	o = (ushort)(int)o;
