@@ -129,6 +129,33 @@ namespace Tests
 			timer.Start();
 		}
 
+		/// <summary>
+		/// Answers each modal dialog whose caption is sCaption, until the returned timer is disposed.
+		/// </summary>
+		private static Timer AnswerEach(string sCaption, Action<Form> answer)
+		{
+			Timer timer = new Timer();
+			timer.Interval = 100;
+			timer.Tick += delegate
+			{
+				foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Text == sCaption && f.DialogResult == DialogResult.None).ToArray())
+					answer(f);
+			};
+			timer.Start();
+			return timer;
+		}
+
+		private void Execute(string sSql)
+		{
+			using (SqliteConnection c = new SqliteConnection("Data Source=" + m_sFile))
+			{
+				c.Open();
+				SqliteCommand cmd = c.CreateCommand();
+				cmd.CommandText = sSql;
+				cmd.ExecuteNonQuery();
+			}
+		}
+
 		/// <summary>The report in a CReportControl's preview on form, as View > Preview shows it.</summary>
 		private CPreviewControl Preview(Form form)
 		{
@@ -198,20 +225,14 @@ namespace Tests
 				// the first is up, as when a window moves over it.
 				int iAlgorithmErrors = 0;
 				bool bPreviewError = false;
-				Timer timer = new Timer();
-				timer.Interval = 100;
-				timer.Tick += delegate
+				Timer timer = AnswerEach("Error", f =>
 				{
-					foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Text == "Error" && f.DialogResult == DialogResult.None).ToArray())
-					{
-						if (!((string)f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(f)).StartsWith("Error in algorithm"))
-							bPreviewError = true;
-						else if (iAlgorithmErrors++ == 0)
-							preview.Invalidate();
-						f.DialogResult = DialogResult.OK;
-					}
-				};
-				timer.Start();
+					if (!((string)f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(f)).StartsWith("Error in algorithm"))
+						bPreviewError = true;
+					else if (iAlgorithmErrors++ == 0)
+						preview.Invalidate();
+					f.DialogResult = DialogResult.OK;
+				});
 				form.Show();
 				Stopwatch watch = Stopwatch.StartNew();
 				try
@@ -227,13 +248,7 @@ namespace Tests
 		[Fact]
 		public void Aggregates_NullsCountApartAndMinimumAndMaximumRestartPerGroup()
 		{
-			using (SqliteConnection c = new SqliteConnection("Data Source=" + m_sFile))
-			{
-				c.Open();
-				SqliteCommand cmd = c.CreateCommand();
-				cmd.CommandText = "INSERT INTO Sales (Region, City, Amount) VALUES ('North', 'Hull', NULL)";
-				cmd.ExecuteNonQuery();
-			}
+			Execute("INSERT INTO Sales (Region, City, Amount) VALUES ('North', 'Hull', NULL)");
 			CSectionPair sp = new CSectionPair(m_report);
 			m_report.SectionPairs.Add(sp);
 			sp.SetTableField("Sales", "Region");
@@ -341,13 +356,7 @@ namespace Tests
 		[Fact]
 		public void Algorithms_InsertedSumOfASmallintColumnAppearsOnThePage()
 		{
-			using (SqliteConnection c = new SqliteConnection("Data Source=" + m_sFile))
-			{
-				c.Open();
-				SqliteCommand cmd = c.CreateCommand();
-				cmd.CommandText = "UPDATE Sales SET Qty = 10000";
-				cmd.ExecuteNonQuery();
-			}
+			Execute("UPDATE Sales SET Qty = 10000");
 			// Each returns the report's Sum of Qty, read by the lines the algorithms editor inserts;
 			// the total, 60000, is past Int16's range.
 			string sCS = "\t\tpublic int SumQty( Hashtable htData, ReportProperties props )\r\n\t\t{\r\n\t\t\treturn SumOfQty_Level0;\r\n\t\t}\r\n";
@@ -370,10 +379,7 @@ namespace Tests
 			m_report.ExtraFields.Add(new CExtraField("Sales", "Qty"));
 
 			// A failing algorithm's message is answered, so the test fails instead of waiting.
-			Timer timer = new Timer();
-			timer.Interval = 100;
-			timer.Tick += delegate { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Text == "Error").ToArray()) f.DialogResult = DialogResult.OK; };
-			timer.Start();
+			Timer timer = AnswerEach("Error", f => f.DialogResult = DialogResult.OK);
 			try { PreviewPages(); }
 			finally { timer.Dispose(); }
 
@@ -457,17 +463,7 @@ namespace Tests
 			// The VB algorithms compiled by an earlier print, as after a first preview.
 			Assert.True(m_report.VBasicAlgorithms.Compile(false));
 			int iMessages = 0;
-			Timer timer = new Timer();
-			timer.Interval = 100;
-			timer.Tick += delegate
-			{
-				foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Text == "Error" && f.DialogResult == DialogResult.None).ToArray())
-				{
-					iMessages++;
-					f.DialogResult = DialogResult.OK;
-				}
-			};
-			timer.Start();
+			Timer timer = AnswerEach("Error", f => { iMessages++; f.DialogResult = DialogResult.OK; });
 
 			PreviewPageInfo[] pages;
 			try { pages = PreviewPages(); }
