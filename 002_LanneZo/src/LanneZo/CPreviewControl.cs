@@ -55,8 +55,8 @@ namespace LanneZo
 			InitializeComponent();
 
 			this.HelpProvider.HelpNamespace = Global.gHelpNamespace;
-			this.HelpProvider.SetHelpNavigator((Control)this, Global.gHelpNavigator);
-			this.HelpProvider.SetHelpKeyword((Control)this, "NorvavanReporter.Views.Preview.htm");
+			this.HelpProvider.SetHelpNavigator(this, Global.gHelpNavigator);
+			this.HelpProvider.SetHelpKeyword(this, "NorvavanReporter.Views.Preview.htm");
 	
 			Debug.Assert(r != null);
 			m_report = r;
