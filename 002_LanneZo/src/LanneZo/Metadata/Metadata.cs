@@ -950,7 +950,7 @@ namespace LanneZo.Metadata
 		/// Deep copy: every column, key and foreign key list is cloned, so editing the copy never
 		/// changes the source.
 		/// </summary>
-		public TableItem(TableItem o): base((TableInfo)o)
+		public TableItem(TableItem o): base(o)
 		{
 
 			foreach(ColumnInfo pTmp in o.Columns)
