@@ -74,10 +74,9 @@ namespace LanneZo
 
 			string s = o.ToString();
 
-			string s2 = o.GetType().FullName;
             // Keyed by the exact runtime type name. A type not listed falls to the default branch
             // and keeps its plain ToString text.
-            switch (dataTypeNames[s2])
+            switch (dataTypeNames[o.GetType().FullName])
 			{
 				case "0":
 					s = ((bool)o)?"true":"false";
