@@ -778,20 +778,20 @@ namespace LanneZo
 		}
 		private bool bIsLinkTable(string sTableUnjoined, string sTableOther, string sTableLink)
 		{
-			bool bDone = false;
+			bool bLinked = false;
 			if(m_metadata.GetForeignKeys(sTableUnjoined, sTableLink) != null)
-				bDone = true;
+				bLinked = true;
 			if(m_metadata.GetForeignKeys(sTableLink, sTableUnjoined) != null)
-				bDone = true;
-			if(!bDone)
+				bLinked = true;
+			if(!bLinked)
 				return false;
 
-			bDone = false;
+			bLinked = false;
 			if(m_metadata.GetForeignKeys(sTableOther, sTableLink) != null)
-				bDone = true;
+				bLinked = true;
 			if(m_metadata.GetForeignKeys(sTableLink, sTableOther) != null)
-				bDone = true;
-			if(!bDone)
+				bLinked = true;
+			if(!bLinked)
 				return false;
 
 			return true;
