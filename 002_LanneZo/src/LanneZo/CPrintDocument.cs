@@ -516,21 +516,21 @@ namespace LanneZo
 			int nAlgorithms = m_report.SectionPairs.Count + 1;
 
 			//	initialise the hashtable with the database fields
-			foreach (object b in htFrom.Values)
+			foreach (object o in htFrom.Values)
 			{
 				//	the aggregates at each level
-				if (b is int[])
+				if (o is int[])
 				{
-					int[]	s	= b as int[];
+					int[]	s	= o as int[];
 					int[]	d	= htDest["CountOfRecords"] as int[];
 					for (int i = 0 ; i < nAlgorithms ; i++)
 						d[i]		= s[i];
 				}
 
 				//	the value for the item
-				if (b is CHashTableData)
+				if (o is CHashTableData)
 				{
-					CHashTableData	s	= b as CHashTableData;
+					CHashTableData	s	= o as CHashTableData;
 					CHashTableData	d	= htDest[s.sAlias] as CHashTableData;
 					d.oData			= s.oData;
 
@@ -548,12 +548,12 @@ namespace LanneZo
 		private void CopyHashTableDataOnly(Hashtable htFrom, Hashtable htDest)
 		{
 			//	initialise the hashtable with the database fields
-			foreach (object b in htFrom.Values)
+			foreach (object o in htFrom.Values)
 			{
 				//	the value for the item
-				if (b is CHashTableData)
+				if (o is CHashTableData)
 				{
-					CHashTableData	s	= b as CHashTableData;
+					CHashTableData	s	= o as CHashTableData;
 					CHashTableData	d	= htDest[s.sAlias] as CHashTableData;
 					d.oData			= s.oData;
 				}
