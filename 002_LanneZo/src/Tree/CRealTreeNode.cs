@@ -35,7 +35,7 @@ public class CRealTreeNode : CTreeNode, ISerializable
 		try 
 		{ 
 			// The version number is stored so that a later layout can be told apart on load.
-			info.AddValue("RealTreeNodeVersion", (int)1); 
+			info.AddValue("RealTreeNodeVersion", 1); 
 			info.AddValue("Parent", m_parent);
 			info.AddValue("Previous", m_previous);
 			info.AddValue("Next", m_next);
@@ -351,7 +351,7 @@ public class CRootRealTreeNode : CRealTreeNode, ISerializable
 		base.GetObjectData(info,context);
 		try 
 		{ 
-			info.AddValue("RootRealTreeNodeVersion", (int)1); 
+			info.AddValue("RootRealTreeNodeVersion", 1); 
 			info.AddValue("Tree", m_tree);
 		}
 		catch(SerializationException e) 

@@ -81,7 +81,7 @@ namespace LanneZo.Where
 		{
 			try
 			{
-				info.AddValue("WhereItemItemVersion", (int)2);
+				info.AddValue("WhereItemItemVersion", 2);
 				info.AddValue("Mode", m_Mode);
 				info.AddValue("sTable", m_sTable);
 				info.AddValue("sField", m_sField);
@@ -225,7 +225,7 @@ namespace LanneZo.Where
 		{
 			try
 			{
-				info.AddValue("WhereItemVersion", (int)2);
+				info.AddValue("WhereItemVersion", 2);
 				info.AddValue("Mode", m_Mode);
 				info.AddValue("lhs", m_lhs);
 				info.AddValue("Function", m_Function);
@@ -329,7 +329,7 @@ namespace LanneZo.Where
 		{
 			try
 			{
-				info.AddValue("WhereClauseVersion", (int)1);
+				info.AddValue("WhereClauseVersion", 1);
 			}
 			catch(SerializationException e) { MessageBox.Show(e.ToString()); }
 		}
@@ -374,7 +374,7 @@ namespace LanneZo.Where
 		{
 			try
 			{
-				info.AddValue("WhereAndOrVersion", (int)2);
+				info.AddValue("WhereAndOrVersion", 2);
 				info.AddValue("Mode", Mode);
 			}
 			catch(SerializationException e) { MessageBox.Show(e.ToString()); }
