@@ -169,7 +169,7 @@ namespace LanneZo.Report
 				if( iVersion >= 2)
 				{
 					base.Color			 = (bool) info.GetValue("PageSettingsColour", typeof(bool));
-					base.PrinterSettings= (System.Drawing.Printing.PrinterSettings) (CPrinterSettings) info.GetValue("PageSettingsCPrinterSettings", typeof(CPrinterSettings));
+					base.PrinterSettings= (CPrinterSettings) info.GetValue("PageSettingsCPrinterSettings", typeof(CPrinterSettings));
 
 					PrinterResolutionKind prkind = (PrinterResolutionKind) info.GetValue("PageSettingsPrinterResolutionKind", typeof(PrinterResolutionKind));
 					// A custom resolution is not looked up, because its Kind alone cannot pick one

@@ -226,7 +226,7 @@ namespace LanneZo.Report
 		{
 			m_sConnection = o.m_sConnection;
 			m_metadata = new CMetadata(o.m_metadata);
-			m_PageSettings = new CPageSettings((PageSettings)o.m_PageSettings);
+			m_PageSettings = new CPageSettings(o.m_PageSettings);
 			m_iWidth = o.m_iWidth;
 			m_sDocumentName = o.m_sDocumentName;
 
