@@ -12,21 +12,21 @@ namespace LanneZo.Report
 		public	static	void	SetZero(Type type, ref object o)
 		{
 			o = null;
-			if (type == typeof(bool))		o = (bool)   false;
+			if (type == typeof(bool))		o = false;
 			if (type == typeof(byte))		o = (byte)   0;
-			if (type == typeof(char))		o = (char)   '\0';
-			if (type == typeof(DateTime))	o = (DateTime)new DateTime(0);
-			if (type == typeof(decimal))	o = (decimal)new decimal(0);
+			if (type == typeof(char))		o = '\0';
+			if (type == typeof(DateTime))	o = new DateTime(0);
+			if (type == typeof(decimal))	o = new decimal(0);
 			if (type == typeof(double))		o = (double) 0;
-			if (type == typeof(Guid))		o = (Guid)   Guid.Empty;
+			if (type == typeof(Guid))		o = Guid.Empty;
 			if (type == typeof(short))		o = (short)  0;
-			if (type == typeof(int))		o = (int)    0;
+			if (type == typeof(int))		o = 0;
 			if (type == typeof(long))		o = (long)   0;
 			if (type == typeof(IntPtr))		o = (IntPtr) 0;
 			if (type == typeof(sbyte))		o = (sbyte)  0;
 			if (type == typeof(float))		o = (float)  0;
 			if (type == typeof(string))		o = "";
-			if (type == typeof(TimeSpan))	o = (TimeSpan)new TimeSpan(0);
+			if (type == typeof(TimeSpan))	o = new TimeSpan(0);
 			if (type == typeof(ushort))		o = (ushort) 0;
 			if (type == typeof(uint))		o = (uint)   0;
 			if (type == typeof(ulong))		o = (ulong)  0;
@@ -39,21 +39,21 @@ namespace LanneZo.Report
 		/// </summary>
 		public	static	void	SetZero(ref object o)
 		{
-			if (o is bool)		o = (bool)   false;
+			if (o is bool)		o = false;
 			if (o is byte)		o = (byte)   0;
-			if (o is char)		o = (char)   '\0';
-			if (o is DateTime)	o = (DateTime)new DateTime(0);
-			if (o is decimal)	o = (decimal)new decimal(0);
+			if (o is char)		o = '\0';
+			if (o is DateTime)	o = new DateTime(0);
+			if (o is decimal)	o = new decimal(0);
 			if (o is double)	o = (double) 0;
-			if (o is Guid)		o = (Guid)   Guid.Empty;
+			if (o is Guid)		o = Guid.Empty;
 			if (o is short)		o = (short)  0;
-			if (o is int)		o = (int)    0;
+			if (o is int)		o = 0;
 			if (o is long)		o = (long)   0;
 			if (o is IntPtr)	o = (IntPtr) 0;
 			if (o is sbyte)		o = (sbyte)  0;
 			if (o is float)		o = (float)  0;
 			if (o is string)	o = "";
-			if (o is TimeSpan)	o = (TimeSpan)new TimeSpan(0);
+			if (o is TimeSpan)	o = new TimeSpan(0);
 			if (o is ushort)	o = (ushort) 0;
 			if (o is uint)		o = (uint)   0;
 			if (o is ulong)		o = (ulong)  0;
@@ -85,20 +85,20 @@ namespace LanneZo.Report
 				else if (o is byte)		o = (byte)  o + (byte)  p;
 				else if (o is char)		return;
 				else if (o is DateTime)	return;
-				else if (o is decimal)	o = (decimal)((decimal)o + (decimal)p);
-				else if (o is double)	o = (double) ((double) o + (double) p);
+				else if (o is decimal)	o = (decimal)o + (decimal)p;
+				else if (o is double)	o = (double) o + (double) p;
 				else if (o is Guid)		return;
 				else if (o is short)	o = (short) o + (short) p;
-				else if (o is int)		o = (int)    ((int)   o + (int)   p);
-				else if (o is long)		o = (long)   ((long)  o + (long)  p);
+				else if (o is int)		o = (int)   o + (int)   p;
+				else if (o is long)		o = (long)  o + (long)  p;
 				else if (o is IntPtr)	return;
 				else if (o is sbyte)	o = (sbyte) o + (sbyte) p;
-				else if (o is float)	o = (float)  ((float) o + (float) p);
+				else if (o is float)	o = (float) o + (float) p;
 				else if (o is string)	return;
-				else if (o is TimeSpan)	o = (TimeSpan)((TimeSpan)o + (TimeSpan)p);
+				else if (o is TimeSpan)	o = (TimeSpan)o + (TimeSpan)p;
 				else if (o is ushort)	o = (ushort)o + (ushort)p;
-				else if (o is uint)		o = (uint)   ((uint)  o + (uint)  p);
-				else if (o is ulong)	o = (ulong)  ((ulong) o + (ulong) p);
+				else if (o is uint)		o = (uint)  o + (uint)  p;
+				else if (o is ulong)	o = (ulong) o + (ulong) p;
 				else if (o is UIntPtr)	return;
 				else
 					Debug.Assert(false);
@@ -132,14 +132,14 @@ namespace LanneZo.Report
 			if (o is char)		return o;
 			if (o is DateTime)	return o;
 			if (o is decimal)	return (decimal)o / (decimal)p;
-			if (o is double)	return (double) ((double) o / p);
+			if (o is double)	return (double) o / p;
 			if (o is Guid)		return o;
 			if (o is short)		return (short)((short)o / p);
 			if (o is int)		return (int)  o / p;	// Can't divide up because that will result in an overflow errror on the expression evaluation
 			if (o is long)		return (long) o / p;
 			if (o is IntPtr)	return o;
 			if (o is sbyte)		return (sbyte)((sbyte)o / p);
-			if (o is float)		return (float)((float)o / p);
+			if (o is float)		return (float)o / p;
 			if (o is string)	return o;
 			if (o is TimeSpan)	return new TimeSpan(((TimeSpan)o).Ticks / p);
 			if (o is ushort)	return (ushort)((ushort)o / p);
