@@ -390,7 +390,7 @@ namespace LanneZo.Report
 				// Version, for backwards compatibility.
 				//
 
-				int i = info.GetInt32("ReportVersion");
+				int iVersion = info.GetInt32("ReportVersion");
 
 				//
 				// Data.
@@ -408,54 +408,54 @@ namespace LanneZo.Report
 				// Algorithms.
 				//
 
-				if (i >= 2)
+				if (iVersion >= 2)
 					m_CSharpAlgorithms = info.GetValue("CSharpAlgorithms",		typeof(CCSharpAlgorithms)) as CCSharpAlgorithms;
 
-				if (i >= 4)
+				if (iVersion >= 4)
 					m_VBasicAlgorithms = info.GetValue("VBasicAlgorithms",		typeof(CVBasicAlgorithms)) as CVBasicAlgorithms;
 
 				//
 				// DocumentName.
 				// Before Version 5 this keeps its default value.
 				//
-				if (i >= 5)
+				if (iVersion >= 5)
 					m_sDocumentName = info.GetString("sDocumentName");
 
 				//
 				// Up to Version 5, ArrayLists are used.
 				//
 
-				if (i < 6)
+				if (iVersion < 6)
 				{
 					//
 					// Section Pairs.
 					//
 
-					ArrayList sp = info.GetValue("SectionPairs", typeof(ArrayList)) as ArrayList;
+					ArrayList al = info.GetValue("SectionPairs", typeof(ArrayList)) as ArrayList;
 
 					m_SectionPairs.Clear();
 					m_SectionPairs.Report = this;
-					foreach(CSectionPair item in sp)
+					foreach(CSectionPair item in al)
 						m_SectionPairs.Add(item);
 
 					//
 					// Orders.
 					//
 
-					sp = info.GetValue("Order", typeof(ArrayList)) as ArrayList;
+					al = info.GetValue("Order", typeof(ArrayList)) as ArrayList;
 
 					m_Orders.Clear();
-					foreach (COrderItem item in sp)
+					foreach (COrderItem item in al)
 						m_Orders.Add(item);
 
 					//
 					// ExtraTables.
 					//
 
-					sp = info.GetValue("Tables", typeof(ArrayList)) as ArrayList;
+					al = info.GetValue("Tables", typeof(ArrayList)) as ArrayList;
 
 					m_ExtraTables.Clear();
-					foreach (string item in sp)
+					foreach (string item in al)
 						m_ExtraTables.Add(item);
 
 					//
@@ -463,11 +463,11 @@ namespace LanneZo.Report
 					// This was introduced in Version 3.
 					//
 
-					if (i >= 3)
+					if (iVersion >= 3)
 					{
-						sp = info.GetValue("Fields", typeof(ArrayList)) as ArrayList;
+						al = info.GetValue("Fields", typeof(ArrayList)) as ArrayList;
 						m_ExtraFields.Clear();
-						foreach (CExtraField item in sp)
+						foreach (CExtraField item in al)
 							m_ExtraFields.Add(item);
 					}
 				}
@@ -488,7 +488,7 @@ namespace LanneZo.Report
 				// Where Tree.
 				//
 
-				if (i < 7)
+				if (iVersion < 7)
 					m_WhereTree = info.GetValue("Where", typeof(WhereTree)) as WhereTree;
 				else
 					m_WhereTree = info.GetValue("WhereTree", typeof(WhereTree)) as WhereTree;
