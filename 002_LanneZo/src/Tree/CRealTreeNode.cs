@@ -308,12 +308,12 @@ public class CRealTreeNode : CTreeNode, ISerializable
 	/// The parent has to be saved before Cut clears m_parent; the node is then placed right after
 	/// its old parent.
 	/// </summary>
-	public override void MoveToParent()		{ if (this==null) { Debug.Assert(false); return; } if (isRoot) { Debug.Assert(false); return; } if (isTop) { Debug.Assert(false); return; } CRealTreeNode newparent = m_parent; CTreeNode cut = Cut(); newparent.InsertNext(cut); }
+	public override void MoveToParent()		{ if (this==null) { Debug.Assert(false); return; } if (isRoot) { Debug.Assert(false); return; } if (isTop) { Debug.Assert(false); return; } CRealTreeNode oldparent = m_parent; CTreeNode cut = Cut(); oldparent.InsertNext(cut); }
 	/// <summary>
 	/// Swaps with the previous sibling by inserting before it.
 	/// </summary>
-	public override void MoveToPrevious()	{ if (this==null) { Debug.Assert(false); return; } if (isRoot) { Debug.Assert(false); return; } if (isFirst) { Debug.Assert(false); return; } CRealTreeNode newparent = m_previous; CTreeNode cut = Cut(); newparent.InsertPrevious(cut); }
-	public override void MoveToNext()		{ if (this==null) { Debug.Assert(false); return; } if (isRoot) { Debug.Assert(false); return; } if (isLast) { Debug.Assert(false); return; } CRealTreeNode newparent = m_next; CTreeNode cut = Cut(); newparent.InsertNext(cut); }
+	public override void MoveToPrevious()	{ if (this==null) { Debug.Assert(false); return; } if (isRoot) { Debug.Assert(false); return; } if (isFirst) { Debug.Assert(false); return; } CRealTreeNode sibling = m_previous; CTreeNode cut = Cut(); sibling.InsertPrevious(cut); }
+	public override void MoveToNext()		{ if (this==null) { Debug.Assert(false); return; } if (isRoot) { Debug.Assert(false); return; } if (isLast) { Debug.Assert(false); return; } CRealTreeNode sibling = m_next; CTreeNode cut = Cut(); sibling.InsertNext(cut); }
 	/// <summary>
 	/// Appends the node as the last child of its previous sibling.
 	/// </summary>
@@ -321,8 +321,8 @@ public class CRealTreeNode : CTreeNode, ISerializable
 	/// <summary>
 	/// The first sibling is found before Cut, while the node is still linked into the list.
 	/// </summary>
-	public override void MoveToFirst()		{ if (this==null) { Debug.Assert(false); return; } if (isRoot) { Debug.Assert(false); return; } if (isFirst) { Debug.Assert(false); return; } CTreeNode newparent = first; CTreeNode cut = Cut(); newparent.InsertPrevious(cut); }
-	public override void MoveToLast()		{ if (this==null) { Debug.Assert(false); return; } if (isRoot) { Debug.Assert(false); return; } if (isLast) { Debug.Assert(false); return; } CTreeNode newparent = last; CTreeNode cut = Cut(); newparent.InsertNext(cut); }
+	public override void MoveToFirst()		{ if (this==null) { Debug.Assert(false); return; } if (isRoot) { Debug.Assert(false); return; } if (isFirst) { Debug.Assert(false); return; } CTreeNode sibling = first; CTreeNode cut = Cut(); sibling.InsertPrevious(cut); }
+	public override void MoveToLast()		{ if (this==null) { Debug.Assert(false); return; } if (isRoot) { Debug.Assert(false); return; } if (isLast) { Debug.Assert(false); return; } CTreeNode sibling = last; CTreeNode cut = Cut(); sibling.InsertNext(cut); }
 
 	/// <summary>
 	/// Counts this node plus all descendants, at every depth.
