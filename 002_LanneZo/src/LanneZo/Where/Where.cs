@@ -202,11 +202,11 @@ namespace LanneZo.Where
 				// The root is never removed, even when it is left empty.
 				if ( !parentTreeNode.hasChild && !parentTreeNode.isRoot )
 				{
-					WhereTreeNode rto = parentTreeNode as WhereTreeNode;
-					if ( rto == null )
+					WhereTreeNode parentWhereTreeNode = parentTreeNode as WhereTreeNode;
+					if ( parentWhereTreeNode == null )
 						System.Diagnostics.Debug.Assert ( false );
 					else
-						rto.RecursiveDelete ();
+						parentWhereTreeNode.RecursiveDelete ();
 				}
 			}
 		}
