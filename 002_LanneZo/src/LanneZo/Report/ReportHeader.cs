@@ -35,9 +35,7 @@ namespace LanneZo.Report
 		/// </summary>
 		public ReportHeader()
 		{
-			System.Reflection.Assembly a = System.Reflection.Assembly.GetAssembly(GetType());
-			System.Reflection.AssemblyName an = a.GetName();
-			System.Version v = an.Version;
+			System.Version v = System.Reflection.Assembly.GetAssembly(GetType()).GetName().Version;
 			VersionMajor = v.Major;
 			VersionMinor = v.Minor;
 		}
