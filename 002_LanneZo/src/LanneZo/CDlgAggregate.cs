@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Drawing;
 using System.Windows.Forms;
-using SResources = System.Resources;
 
 using LanneZo.Controls;
 using LanneZo.Metadata;
@@ -188,7 +187,7 @@ namespace LanneZo
 		/// </summary>
 		private void InitializeComponent()
 		{
-            SResources.ResourceManager resources = new System.Resources.ResourceManager(typeof(CDlgAggregate));
+            System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(CDlgAggregate));
             this.lblTable = new System.Windows.Forms.Label();
             this.cbTable = new System.Windows.Forms.ComboBox();
             this.lblField = new System.Windows.Forms.Label();
