@@ -50,7 +50,7 @@ internal class CDlgLine : System.Windows.Forms.Form {
     pnlColour.BackColor = m_line.foreColour;
     // NumericUpDown throws if the value is outside Minimum (1) to Maximum, so the line's width
     // must already be in that range.
-    udLineWidth.Value   = (decimal)m_line.iWidth;
+    udLineWidth.Value   = m_line.iWidth;
       // These indices follow the item order in comboDashStyle: Solid, Dot, Dash, Dash Dot, Dash
       // Dot Dot. btnOK_Click maps them back the same way.
       switch (m_line.dashStyle) {
@@ -82,7 +82,7 @@ internal class CDlgLine : System.Windows.Forms.Form {
           break;
       }
       // A name not in the list just filled leaves the selection unchanged.
-      this.comboAlgorithmName.SelectedItem = (string)m_line.sFormatAlgorithm;
+      this.comboAlgorithmName.SelectedItem = m_line.sFormatAlgorithm;
 	}
 	#endregion
 	

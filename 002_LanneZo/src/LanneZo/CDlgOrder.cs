@@ -164,7 +164,7 @@ internal class CDlgOrder : System.Windows.Forms.Form {
       if (m_OrderItem.Table == null)
         this.cbTable.SelectedIndex = 0; 
       else 
-        this.cbTable.SelectedItem = (string)m_OrderItem.Table;
+        this.cbTable.SelectedItem = m_OrderItem.Table;
       Debug.Assert(cbTable.SelectedIndex != -1);
 
       // The selection change above has already filled the fields once; this call fills them again
@@ -174,7 +174,7 @@ internal class CDlgOrder : System.Windows.Forms.Form {
       if (m_OrderItem.Field == null)
         this.cbField.SelectedIndex = 0; 
       else 
-        this.cbField.SelectedItem = (string)m_OrderItem.Field;
+        this.cbField.SelectedItem = m_OrderItem.Field;
       Debug.Assert(cbField.SelectedIndex != -1);
 
       // If the direction is neither value, no button is checked. OK then keeps the old direction.

@@ -823,7 +823,7 @@ namespace LanneZo
 			if (i == -1) return;
 			// Strings cannot be edited in place, so the new name from the dialog is written to
 			// both the list and ExtraTables.
-			string sTable = (string)m_workReport.ExtraTables[i];
+			string sTable = m_workReport.ExtraTables[i];
 			CDlgExtraTable dlg = new CDlgExtraTable(m_workReport.metadata, sTable);
 			if (dlg.ShowDialog(this) != DialogResult.OK) return;
 			sTable = dlg.sTable;
