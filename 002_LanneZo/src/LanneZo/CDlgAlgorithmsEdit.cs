@@ -235,8 +235,7 @@ namespace LanneZo
 			// Compiling always stores the editor text into the work copy first. After any compile,
 			// the copy holds what the user sees.
 			m_WorkAlgorithms.sCode = textCode.Text;
-			CompilerErrorCollection erc = m_WorkAlgorithms.CompileCore();
-			return erc;
+			return m_WorkAlgorithms.CompileCore();
 		}
 
 		private void buttonReferences_Click(object sender, System.EventArgs e)
@@ -370,8 +369,8 @@ namespace LanneZo
 			else
 			{
 				CInsertVariable insert = new CInsertVariable();
-				CDlgAlgorithmsInsertVariable dlgAVariable = new CDlgAlgorithmsInsertVariable(m_report, m_WorkAlgorithms, insert);
-				if (dlgAVariable.ShowDialog() != DialogResult.OK)
+				CDlgAlgorithmsInsertVariable dlgInsertVariable = new CDlgAlgorithmsInsertVariable(m_report, m_WorkAlgorithms, insert);
+				if (dlgInsertVariable.ShowDialog() != DialogResult.OK)
 					return;
 
 				string sCode = textCode.Text;
@@ -514,10 +513,7 @@ namespace LanneZo
 
 		private void buttonOK_Click(object sender, System.EventArgs e)
 		{
-			bool result;
-			result = Compile();
-
-			if (!result)
+			if (!Compile())
 			{
 				DialogResult dlgRes = MessageBox.Show("Failed to compile algorithms.\n\nDo you still want to close the editor ?", "Warning", MessageBoxButtons.YesNo, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
 				if (dlgRes != DialogResult.Yes)
