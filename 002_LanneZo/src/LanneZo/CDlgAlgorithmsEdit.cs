@@ -464,7 +464,7 @@ namespace LanneZo
 			while (textErrors.Text[iPos] != '\n' && iPos > 0)
 				iPos--;
 			// The first line has no preceding '\n', so only "( " is skipped. For example, "( 12, 5
-			// ) CS1002: ..." yields " 12"? no, it yields "12".
+			// ) CS1002: ..." yields "12".
 			if (iPos == 0)
 				iPos = 2;
 			else 
