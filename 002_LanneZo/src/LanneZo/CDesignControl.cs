@@ -648,7 +648,7 @@ namespace LanneZo
         if( c.Focused )
           c.NewLine();
     }
-    internal void NewLable()
+    internal void NewLabel()
     {
       foreach( CSectionControl c in SectionControls )
         if( c.Focused )

@@ -401,7 +401,7 @@ namespace LanneZo
             if (DesignControl == null)
                 System.Diagnostics.Debug.Assert(false);
             else
-                DesignControl.NewLable();
+                DesignControl.NewLabel();
 		}
 
 		//	Insert a data object in the selected section (if available)
