@@ -1,5 +1,4 @@
 using System;
-using Sys = System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
@@ -194,7 +193,6 @@ namespace LanneZo
       	Region saveClip = e.Graphics.Clip;
       	Region newClip = saveClip.Clone();
 	      Rectangle r = new Rectangle( c.Location, c.Size );
-        r.Width = r.Width;
       	r.Y = r.Y - 1;
       	r.Height = r.Height + 1;
         newClip.Intersect( r );
@@ -438,7 +436,7 @@ namespace LanneZo
         int bottom = offset - m_iDragY;
         int delta = bottom - height;
 
-        int controlHeight = c.Height + (int)((float)(delta));
+        int controlHeight = c.Height + delta;
 
         // A section can shrink to zero height but never below it. The grid snap is applied after
         // this clamp.
