@@ -112,7 +112,7 @@ namespace LanneZo
 		public object Clone()
 		{
 			// This is a deep copy through the copy constructor.
-			return (object)new CFont(this);
+			return new CFont(this);
 		}
 
 		#endregion

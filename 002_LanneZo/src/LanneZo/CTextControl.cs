@@ -50,7 +50,7 @@ namespace LanneZo
             // canvas.
             base.OnPaint(pe);
 
-            Font FontText = (Font)(formatedText.font);
+            Font FontText = formatedText.font;
 
 
             Brush brushTF = new SolidBrush(formatedText.foreColour);
