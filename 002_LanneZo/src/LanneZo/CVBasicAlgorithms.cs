@@ -384,7 +384,7 @@ namespace LanneZo
 			get { return "VB.Algorithms"; }
 		}
 
-		new public static string sLanguage
+		public static string sLanguage
 		{
 			get { return "VB"; }
 		}
