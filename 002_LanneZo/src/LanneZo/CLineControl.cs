@@ -64,8 +64,7 @@ namespace LanneZo
       if ( len == 0 ) return true;
       d = d / len;
       // iWidth / 2 is integer division, so width 3 gives a tolerance of 3 pixels.
-      bool bHit = d <= line.iWidth / 2 + 2;
-      return bHit;
+      return d <= line.iWidth / 2 + 2;
     }
 
     public override void OnPaint( PaintEventArgs e )

@@ -411,8 +411,7 @@ namespace LanneZo
 			}
 			try
 			{
-				Object o = mi.Invoke( m_oClass, oaParameters );
-				return o;
+				return mi.Invoke( m_oClass, oaParameters );
 			}
 			catch( ArgumentException e )
 			{
