@@ -11,7 +11,7 @@ using LanneZo.Algorithms;
 namespace LanneZo.Controls
 {
 	[Serializable]
-	public abstract partial class CControlBase : ISerializable {
+	public abstract class CControlBase : ISerializable {
 		/// <summary>
 		/// Format version read back from a saved file. Subclass loaders check for version 1 and
 		/// skip their own fields, since those files hold none of the newer keys.

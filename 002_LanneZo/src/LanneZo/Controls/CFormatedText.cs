@@ -11,7 +11,7 @@ namespace LanneZo.Controls
 	/// background and alignment.
 	/// </summary>
 	[Serializable]
-	public abstract partial class CFormatedText : CControlBase {
+	public abstract class CFormatedText : CControlBase {
 		/// <summary>
 		/// Defaults used for new elements and for files loaded without alignment data.
 		/// </summary>
