@@ -1204,11 +1204,11 @@ namespace NorvavanReporter
 		{
 			// Example: "Sales.NorvavanReport" gives "Sales - NorvavanReporter v" plus the version. With no
 			// file name, no separator is added.
-			string Suffix = System.IO.Path.GetFileNameWithoutExtension(ReportFileName);
-			if (ReportFileName.Length > 0) Suffix += " - ";
-			Suffix = Suffix + "NorvavanReporter v" + Global.Version;
+			string Title = System.IO.Path.GetFileNameWithoutExtension(ReportFileName);
+			if (ReportFileName.Length > 0) Title += " - ";
+			Title = Title + "NorvavanReporter v" + Global.Version;
 			
-			this.Text = Suffix;
+			this.Text = Title;
 		}
 		
 		#region Report Event Handlers
@@ -1557,10 +1557,10 @@ namespace NorvavanReporter
 			if (Global.Report.ValueEquals(SavedReport)) return DialogResult.No;
 			
 			
-			string Suffix = "Do you want to save the changes to this report ?";
-			if (ReportFileName.Length > 0) Suffix = "Do you want to save the changes to " + Path.GetFileNameWithoutExtension(ReportFileName) + " ?";
+			string Message = "Do you want to save the changes to this report ?";
+			if (ReportFileName.Length > 0) Message = "Do you want to save the changes to " + Path.GetFileNameWithoutExtension(ReportFileName) + " ?";
 			
-			DialogResult r = MessageBox.Show(Suffix, "Report has changed", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Warning);
+			DialogResult r = MessageBox.Show(Message, "Report has changed", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Warning);
 			if (r == DialogResult.Yes)
 			{
 				// Turn a Yes into Cancel when the save fails or Save As is dismissed, so a new,
