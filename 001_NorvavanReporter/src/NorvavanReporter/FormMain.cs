@@ -197,8 +197,7 @@ namespace NorvavanReporter
 			//
 			// load settings
 			//
-			bool Value = Settings.Get(Global.CheckVersionOnStartValueName, Global.DefaultCheckVersionOnStart);
-			MenuItemOptionsCheckVersion.Checked = Value;
+			MenuItemOptionsCheckVersion.Checked = Settings.Get(Global.CheckVersionOnStartValueName, Global.DefaultCheckVersionOnStart);
 			
 			this.DesignViewZoomFitToPage = Settings.Get(Global.DesignViewZoomFitToPageValueName, Global.DefaultDesignViewZoomFitToPage);
 			this.DesignViewZoomDefault = Settings.Get(Global.DesignViewZoomDefaultValueName, Global.DefaultDesignViewZoomDefault);
@@ -1504,12 +1503,10 @@ namespace NorvavanReporter
 				return DialogResult.Cancel;
 			}
 			
-			FileAttributes fa2;
 			// Restore the read-only attribute that was cleared above.
 			if (ReadOnly)
 			{
-				fa2 = File.GetAttributes(dlg.FileName);
-				File.SetAttributes(dlg.FileName, fa2 | FileAttributes.ReadOnly);
+				File.SetAttributes(dlg.FileName, File.GetAttributes(dlg.FileName) | FileAttributes.ReadOnly);
 			}
 
 			ReportFileName = dlg.FileName;
