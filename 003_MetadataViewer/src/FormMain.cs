@@ -155,9 +155,9 @@ namespace MetadataViewer
             // looks up ColumnProperties by the same name to save the layout.
             this.DataGrid.SortProperties[ts.MappingName] = new SortProperty( ts.MappingName );
 
-            ColumnPropertyDictionary g = new ColumnPropertyDictionary(ts.MappingName, t);
-            this.DataGrid.ColumnProperties[ts.MappingName] = g;
-            g.SetColumnStyles( ts );
+            ColumnPropertyDictionary cp = new ColumnPropertyDictionary(ts.MappingName, t);
+            this.DataGrid.ColumnProperties[ts.MappingName] = cp;
+            cp.SetColumnStyles( ts );
         }
 		/// <summary>
 		/// Clean up any resources being used.
@@ -748,10 +748,10 @@ namespace MetadataViewer
                     MessageBoxIcon.Warning);
                 return false;
             }
-            catch (Exception g)
+            catch (Exception ex)
             {
                 System.Windows.Forms.MessageBox.Show(
-                    g.ToString(),
+                    ex.ToString(),
                     "Failed to load report",
                     MessageBoxButtons.OK,
                     MessageBoxIcon.Warning);
@@ -780,10 +780,10 @@ namespace MetadataViewer
                 // report marked as changed.
                 SavedReport = new LanneZo.Report.CReport( Global.Report );
             }
-            catch (Exception g)
+            catch (Exception ex)
             {
                  System.Windows.Forms.MessageBox.Show(
-                    g.ToString(),
+                    ex.ToString(),
                     "Failed to save report",
                     MessageBoxButtons.OK,
                     MessageBoxIcon.Warning);
@@ -835,12 +835,12 @@ namespace MetadataViewer
                 Global.Report.SaveToFile(saveFileDialog.FileName);
                 SavedReport = new LanneZo.Report.CReport( Global.Report );
             }
-            catch (Exception g)
+            catch (Exception ex)
             {
                 // The ReadOnly bit cleared above is put back after a failed write too.
                 if (ChangeAttributes) System.IO.File.SetAttributes(saveFileDialog.FileName, System.IO.File.GetAttributes(saveFileDialog.FileName) | System.IO.FileAttributes.ReadOnly);
                 System.Windows.Forms.MessageBox.Show(
-                    g.ToString(),
+                    ex.ToString(),
                     "Failed to save report",
                     MessageBoxButtons.OK,
                     MessageBoxIcon.Warning);
