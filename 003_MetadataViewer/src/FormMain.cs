@@ -1203,7 +1203,7 @@ namespace MetadataViewer
             // removal happens after this list-change notification has returned. Removing the
             // selected node here would change the selection and rebind the grid while the grid is
             // still raising the event.
-            bool b = Common.User32.PostMessage(this.Handle, Global.WM_DeleteHangingForeignKey, System.IntPtr.Zero, System.IntPtr.Zero);
+            Common.User32.PostMessage(this.Handle, Global.WM_DeleteHangingForeignKey, System.IntPtr.Zero, System.IntPtr.Zero);
         }
 
         private void OnDeleteHangingForeignKey()
