@@ -208,7 +208,7 @@ class Launcher
 			}
 			string Connection = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + Db;
 			Answer(delegate(Form d) { d.Controls["TextBoxConnection"].Text = Connection; ((CheckBox)d.Controls["CheckBoxInterrogate"]).Checked = true; ((Button)d.Controls["ButtonOK"]).PerformClick(); }, Press(DialogResult.OK));
-			Call(f, "MenuItemDatabaseConnetion_Click");
+			Call(f, "MenuItemDatabaseConnection_Click");
 			Assert.Equal(Connection, Global.Report.sConnection);
 			Assert.NotNull(Global.Report.metadata.GetColumn("Orders", "CustomerID"));
 			Assert.Equal("Warning", Seen[Seen.Count - 1]);

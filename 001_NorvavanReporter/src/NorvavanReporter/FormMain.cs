@@ -49,7 +49,7 @@ namespace NorvavanReporter
 		private MenuItem MenuItemEditDelete;
 		private MenuItem menuItem2;
 		private MenuItem MenuItemEdit;
-		private MenuItem MenuItemDatabaseConnetion;
+		private MenuItem MenuItemDatabaseConnection;
 		private MenuItem MenuItemDatabaseInterrogate;
 		private StatusBar StatusBar;
 		private System.Windows.Forms.ToolBarButton ToolBarButtonDatabaseConnection;
@@ -286,7 +286,7 @@ namespace NorvavanReporter
 			this.menuItem2 = new System.Windows.Forms.MenuItem();
 			this.MenuItemEditDelete = new System.Windows.Forms.MenuItem();
 			this.MenuItemDatabase = new System.Windows.Forms.MenuItem();
-			this.MenuItemDatabaseConnetion = new System.Windows.Forms.MenuItem();
+			this.MenuItemDatabaseConnection = new System.Windows.Forms.MenuItem();
 			this.MenuItemDatabaseInterrogate = new System.Windows.Forms.MenuItem();
 			this.MenuItemView = new System.Windows.Forms.MenuItem();
 			this.MenuItemViewDesign = new System.Windows.Forms.MenuItem();
@@ -514,16 +514,16 @@ namespace NorvavanReporter
 			// 
 			this.MenuItemDatabase.Index = 2;
 			this.MenuItemDatabase.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
-																							 this.MenuItemDatabaseConnetion,
+																							 this.MenuItemDatabaseConnection,
 																							 this.MenuItemDatabaseInterrogate,
 																							 this.MenuItemDatabaseGuess});
 			this.MenuItemDatabase.Text = "&Database";
 			// 
-			// MenuItemDatabaseConnetion
+			// MenuItemDatabaseConnection
 			// 
-			this.MenuItemDatabaseConnetion.Index = 0;
-			this.MenuItemDatabaseConnetion.Text = "&Connection...";
-			this.MenuItemDatabaseConnetion.Click += new System.EventHandler(this.MenuItemDatabaseConnetion_Click);
+			this.MenuItemDatabaseConnection.Index = 0;
+			this.MenuItemDatabaseConnection.Text = "&Connection...";
+			this.MenuItemDatabaseConnection.Click += new System.EventHandler(this.MenuItemDatabaseConnection_Click);
 			// 
 			// MenuItemDatabaseInterrogate
 			// 
@@ -1143,7 +1143,7 @@ namespace NorvavanReporter
 		#endregion
 		#region Database Menu & ToolBar
 		
-		private void MenuItemDatabaseConnetion_Click(object sender, System.EventArgs e) {this.OnDatabaseConnection();}
+		private void MenuItemDatabaseConnection_Click(object sender, System.EventArgs e) {this.OnDatabaseConnection();}
 		private void MenuItemDatabaseInterrogate_Click(object sender, System.EventArgs e) {this.OnDatabaseInterrogate();}
 		private void MenuItemDatabaseGuess_Click(object sender, System.EventArgs e) {this.OnDatabaseGuess();}
 		
