@@ -273,7 +273,7 @@ namespace LanneZo
       // 938 pixel wide control and an 800 unit report give 938 / 869, about 1.08.
       if( FitToPage )
       {
-        float sx = (float)(Size.Width)/(float)(m_report.iWidth+69);
+        float sx = (float)Size.Width/(m_report.iWidth+69);
         if( sx < 0.5 ) sx = (float)0.5;
         ScaleX = sx;
         ScaleY = sx;
@@ -281,7 +281,7 @@ namespace LanneZo
 
       // The horizontal range is how far the report plus margin extends past the visible width, in
       // report units, and never less than zero.
-      int max = m_report.iWidth - (int)((float)(Size.Width)/ScaleX) + 69;
+      int max = m_report.iWidth - (int)(Size.Width/ScaleX) + 69;
       if( max < 0 ) max = 0;
       // Value is lowered before Maximum so it stays inside the new range.
       if( HScrollBar.Value > max )
@@ -360,8 +360,8 @@ namespace LanneZo
       // Device coordinates are divided by the zoom. Subtracting ScrollPosition (negative scroll
       // values) then gives report coordinates. This is the inverse of the scale-then-translate
       // paint transform.
-      int x = (int)((float)(e.X)/ScaleX);
-      int y = (int)((float)(e.Y)/ScaleY);
+      int x = (int)(e.X/ScaleX);
+      int y = (int)(e.Y/ScaleY);
 
 		  int s = GetSectionIncludingBars(x - ScrollPosition.X, y - ScrollPosition.Y);
       if( s >= 0 )
@@ -409,8 +409,8 @@ namespace LanneZo
 
       Point p = PointToClient(MousePosition);
 
-      int x = (int)((float)(p.X)/ScaleX);
-      int y = (int)((float)(p.Y)/ScaleY);
+      int x = (int)(p.X/ScaleX);
+      int y = (int)(p.Y/ScaleY);
 
       int s = GetSectionExcludingBars(x - ScrollPosition.X, y - ScrollPosition.Y);
       if( s >= 0 && s < SectionControls.Count )
@@ -421,8 +421,8 @@ namespace LanneZo
     {
       base.OnMouseMove (e);
       
-      int x = (int)((float)(e.X)/ScaleX);
-      int y = (int)((float)(e.Y)/ScaleY);
+      int x = (int)(e.X/ScaleX);
+      int y = (int)(e.Y/ScaleY);
 
       if( m_bDragging )
       {
@@ -466,8 +466,8 @@ namespace LanneZo
 	{
       base.OnMouseUp (e);
 
-      int x = (int)((float)(e.X)/ScaleX);
-      int y = (int)((float)(e.Y)/ScaleY);
+      int x = (int)(e.X/ScaleX);
+      int y = (int)(e.Y/ScaleY);
 
       if( m_bDragging )
         SetScrollLimits();
@@ -492,8 +492,8 @@ namespace LanneZo
 
       Point p = PointToClient(MousePosition);
 
-      int x = (int)((float)(p.X)/ScaleX);
-      int y = (int)((float)(p.Y)/ScaleY);
+      int x = (int)(p.X/ScaleX);
+      int y = (int)(p.Y/ScaleY);
 
       int s = GetSectionIncludingBars(x - ScrollPosition.X, y - ScrollPosition.Y);
       if( s >= 0 )
