@@ -18,7 +18,7 @@ namespace LanneZo
 {
 	internal partial class CPrintDocument : PrintDocument
 	{
-		private CReport							OrigionalReport		= null;
+		private CReport							OriginalReport		= null;
 		private	CReport							m_report			= null;		//	this is a copy of the report
 		private OleDbConnection					m_connection		= null;
 		private OleDbCommand					m_command			= null;
@@ -80,7 +80,7 @@ namespace LanneZo
 		public CPrintDocument(CReport r)
 		{
 			Debug.Assert(r != null);
-			OrigionalReport = r;
+			OriginalReport = r;
 			m_report = new CReport();
 			m_report.CopyNotAlgorithms(r);
 		}
@@ -319,7 +319,7 @@ namespace LanneZo
 				m_bMaxPageSet				= true;
 
 				m_report.PageCount			= m_iPage;
-				OrigionalReport.PageCount	= m_iPage;
+				OriginalReport.PageCount	= m_iPage;
 			}
 
 			//	this is Windows.Forms17.2 which provids embardassingly bad mouse feedback. override it.

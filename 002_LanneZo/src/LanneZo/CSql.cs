@@ -296,12 +296,12 @@ namespace LanneZo
 		public class CJoinItemItem
 		{
 			public string m_sPrimaryField;
-			public string m_sForiegnField;
+			public string m_sForeignField;
 
 			public CJoinItemItem(string pf, string ff)
 			{
 				m_sPrimaryField = pf;
-				m_sForiegnField = ff;
+				m_sForeignField = ff;
 			}
 		}
 
@@ -500,7 +500,7 @@ namespace LanneZo
 					bFirstJoinItemItem = false;
 					AddTableField(ref t, join.m_sPrimaryTable, joinitemitem.m_sPrimaryField);
 					t = t + join.m_sFunction;
-					AddTableField(ref t, join.m_sForeignTable, joinitemitem.m_sForiegnField);
+					AddTableField(ref t, join.m_sForeignTable, joinitemitem.m_sForeignField);
 				}
 				if(join.m_alFields.Count > 1)
 					t = t + ")";
@@ -538,7 +538,7 @@ namespace LanneZo
 					if(!bFirstJoinItemItem)
 						t = t + ") AND (";
 					bFirstJoinItemItem = false;
-					AddTableField(ref t, join.m_sForeignTable, joinitemitem.m_sForiegnField);
+					AddTableField(ref t, join.m_sForeignTable, joinitemitem.m_sForeignField);
 					t = t + join.m_sFunction;
 					AddTableField(ref t, join.m_sPrimaryTable, joinitemitem.m_sPrimaryField);
 				}
@@ -556,7 +556,7 @@ namespace LanneZo
 					t = t + " AND (";
 					AddTableField(ref t, join.m_sPrimaryTable, joinitemitem.m_sPrimaryField);
 					t = t + join.m_sFunction;
-					AddTableField(ref t, join.m_sForeignTable, joinitemitem.m_sForiegnField);
+					AddTableField(ref t, join.m_sForeignTable, joinitemitem.m_sForeignField);
 					t = t + ")";
 				}
 			}
