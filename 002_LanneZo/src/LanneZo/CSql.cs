@@ -436,15 +436,15 @@ namespace LanneZo
 			{
 				CFromItem item = (CFromItem)sql.m_alFrom[iFromItem];
 				int join_i = 0;
-				bool bPrimary,bForiegn;
+				bool bPrimary,bForeign;
 				foreach(CJoinItem join in sql.m_alJoin)
 				{
 					// Joins of a table to itself are never written.
 					if(!m_bJoin[join_i] && string.Compare(join.m_sPrimaryTable, join.m_sForeignTable, true) != 0)
 					{
 						bPrimary = string.Compare(join.m_sPrimaryTable, item.sTable, true) == 0;
-						bForiegn = string.Compare(join.m_sForeignTable, item.sTable, true) == 0;
-						if(bPrimary || bForiegn)
+						bForeign = string.Compare(join.m_sForeignTable, item.sTable, true) == 0;
+						if(bPrimary || bForeign)
 						{
 							m_bJoin[join_i] = true;
 							// A table already written (the keys form a cycle) is not joined again:
@@ -461,7 +461,7 @@ namespace LanneZo
 								AddJoinMatch(ref t, join_i);
 							else if(bPrimary)
 								AddJoinPrimary(ref t, join_i);
-							else if(bForiegn)
+							else if(bForeign)
 								AddJoinForeign(ref t, join_i);
 						}
 					}
